@@ -112,9 +112,9 @@ public static class BattleScenes
         go.AddComponent<LifeObject>();
         go.AddComponent<Health>();
         go.AddComponent<T>();
-        var model = Go("Model", go);
-        Go("Sprite", model).AddComponent<SpriteRenderer>().sprite = Sprite("enemy_" + name);
-        Go("Body", model).AddComponent<Rigidbody2D>();
+        var sprite = Go("Sprite", Go("Model", go));
+        sprite.AddComponent<SpriteRenderer>().sprite = Sprite("enemy_" + name);
+        sprite.AddComponent<Rigidbody2D>();
         return Engine.MakeAsset(go);
     }
 

@@ -25,6 +25,16 @@ public class Commands
         if (hash == 0 || (hash > 0 && char.IsWhiteSpace(line[hash - 1]))) line = line.Substring(0, hash);
         var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
+        try { return Run(words); }
+        catch (ArgumentException e)
+        {
+            output.WriteLine("! " + e.Message);
+            return true;
+        }
+    }
+
+    bool Run(string[] words)
+    {
         string rest = words.Length > 1 ? words[1].Trim() : "";
         switch (words[0])
         {

@@ -226,12 +226,11 @@ public class PlayerController : MonoBehaviour
 
     public void CombatSystem()
     {
-        // Middle-range turns are resolved as the player's attack opportunity; every other range is
-        // an enemy attack to dodge.
+        // The enemy's idle beat (NONE) is the player's turn to attack; every other range is an
+        // enemy attack to dodge.
         switch (EnemyController.Instance.nowAttackRange)
         {
-            // 중간일때에는 무조건 공격을 한다.  
-            case EAttackRange.ATTACK_MIDDLE:
+            case EAttackRange.NONE:
                 AttackCheck();
                 break;
             default:
