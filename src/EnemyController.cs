@@ -234,7 +234,13 @@ public class EnemyController : MonoBehaviour
 		// The 0.3 slow-motion factor is also applied to the player animation and the BGM pitch so
 		// they stay in step. dieTimeScale holds the same value.
 		Time.timeScale = 0.3f;
-		if ((bool)UIGameManager.Instance)
+		// In infinity mode the run goes on: time comes back and the next stage's enemy spawns.
+		if (GameManager.Instance.gameMode == EGameMode.INFINTY)
+		{
+			DieAction2();
+			EnemySpawnManager.Instance.InfinityModeEnemyDie();
+		}
+		else if ((bool)UIGameManager.Instance)
 		{
 			UIGameManager.Instance.GameOver();
 		}

@@ -105,6 +105,12 @@ public class EnemySpawnManager : MonoBehaviour
         {
             spawnEnemyObj = Instantiate(enemySrc);
 
+            // In infinity mode the spawned stage is the selected one, which the result screen shows.
+            if (GameManager.Instance.gameMode == EGameMode.INFINTY)
+            {
+                PlayerInfo.Instance.SelectStageData = new StageSlotData { enemyType = selectStageData.enemyType };
+            }
+
             Debug.Log("EnemySpawn: " + spawnEnemyObj);
 
             Transform spawnTarnsfrom = spawnEnemyObj.transform;
@@ -175,11 +181,17 @@ public class EnemySpawnManager : MonoBehaviour
         myBestStage = (int)PlayerInfo.Instance.myData.myBestStage;
 
         AddRandomStageQueue();
+        SetStageInfo(infinityStageQueue.Dequeue());
     }
 
 
     private void AddRandomStageQueue()
     {
+        // Story stages of the seven enemies, picked at random.
+        for (int i = 0; i < 5; i++)
+        {
+            infinityStageQueue.Enqueue(StageDataManager.Instance.LoadStageEnemy((EEnemy)Random.Range(0, 7)));
+        }
     }
 
     private void SpawnInfinityEnemy()
@@ -196,7 +208,7 @@ public class EnemySpawnManager : MonoBehaviour
 
     public void InfinityModeEnemyDie()
     {
-
+        SpawnInfinityEnemy();
     }
 
   

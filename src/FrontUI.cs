@@ -125,13 +125,17 @@ public class FrontUI : MonoBehaviour
                 GameManager.Instance.gameMode = PlayerInfo.Instance.SELECTEDGAMEMODE;
                 Debug.Log("게임모드 설정: " + PlayerInfo.Instance.SELECTEDGAMEMODE);
 
-                // Only finite modes load an enemy set for the stage; infinity mode skips this.
+                // Finite modes load the selected stage; infinity mode starts its own queue of stages.
                 if (GameManager.Instance.gameMode != EGameMode.INFINTY)
                 {
                     if (EnemySpawnManager.Instance)
                     {
                         EnemySpawnManager.Instance.SetStageInfo(StageDataManager.Instance.LoadStageEnemy(PlayerInfo.Instance.SelectStageData.enemyType));
                     }
+                }
+                else if (EnemySpawnManager.Instance)
+                {
+                    EnemySpawnManager.Instance.InfinityModeStart();
                 }
             }
         }
