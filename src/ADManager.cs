@@ -81,6 +81,8 @@ public class ADManager : MonoBehaviour
 
 		if (!IsNoAds())
 		{
+			InitBanner();
+			InitInterstitial();
 			InitRewardedVideo();
 		}
 		else
