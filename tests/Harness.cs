@@ -1,0 +1,88 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Boots the game as Play does, on its own profile, and drives it with Play's commands.</summary>
+public sealed class Harness
+{
+    public readonly string DataPath;
+    readonly StringWriter output = new StringWriter();
+
+    public Harness(string dataPath = null, int seed = 7)
+    {
+        DataPath = dataPath ?? Directory.CreateTempSubdirectory("play-test").FullName;
+        Debug.Sink = _ => { };
+        UnityEngine.Random.InitState(seed);
+        Program.Boot(DataPath);
+    }
+
+    /// <summary>A profile that has been through the tutorial once, back in the menu.</summary>
+    public static Harness InMenu()
+    {
+        var h = new Harness();
+        h.Do("wait 1", "call UITutorialManager.GoMainScene", "wait 1");
+        Assert.Equal("MainScene", Engine.ActiveScene.name);
+        return h;
+    }
+
+    /// <summary>From the menu into an easy battle against the stage at this slot, after the countdown.</summary>
+    public static Harness InBattle(int slot = 0, string level = "Easy")
+    {
+        var h = InMenu();
+        h.Do("call UIMainManager.NormalGo", "wait 1", $"call UI_StageSlot#{slot}.Select{level}", "wait 4");
+        Assert.Equal("GameScene", Engine.ActiveScene.name);
+        return h;
+    }
+
+    public Harness Do(params string[] commands)
+    {
+        var play = new Commands(output);
+        foreach (var c in commands) play.Execute(c);
+        Assert.DoesNotContain("! ", output.ToString());
+        return this;
+    }
+
+    /// <summary>Quits and starts the player again on the same profile.</summary>
+    public Harness Restart()
+    {
+        Engine.Quit();
+        Program.Boot(DataPath);
+        return this;
+    }
+
+    public static T Live<T>(int index = 0) => Engine.LiveComponents<T>().ElementAt(index);
+
+    public static GameObject Object(string name) => Engine.LiveObjects.First(o => o.name == name);
+
+    public static bool Shown(string name) => Engine.LiveObjects.Any(o => o.name == name && o.activeInHierarchy);
+
+    public static object Field(object target, string name)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
+            if (f != null) return f.GetValue(target);
+        }
+        throw new ArgumentException(name);
+    }
+
+    /// <summary>Runs frames until the front beat bar is in the perfect window.</summary>
+    public Harness OnBeat()
+    {
+        for (int i = 0; i < 600 && !(FrontBar() is { } bar && bar.rectTransform.anchoredPosition3D.x < 40f); i++) Engine.Step();
+        return this;
+    }
+
+    public static BeatBar FrontBar()
+    {
+        var bars = (System.Collections.Generic.List<BeatBar>)Field(BeatBarManager.Instance, "beatBarList");
+        return bars.Count > 0 ? bars[0] : null;
+    }
+
+    public static void NoExceptions() => Assert.Empty(Engine.Exceptions);
+}
