@@ -84,5 +84,27 @@ public sealed class Harness
         return bars.Count > 0 ? bars[0] : null;
     }
 
+    /// <summary>Plays one beat: KEY pressed on the beat (none: no press), then frames until the beat is resolved.</summary>
+    public Harness Beat(string key = null)
+    {
+        OnBeat();
+        var bar = FrontBar();
+        if (key != null) Do("key " + key);
+        for (int i = 0; i < 600 && FrontBar() == bar; i++) Engine.Step();
+        return this;
+    }
+
+    /// <summary>The key that answers the enemy's next move, as the tutorial prompts it.</summary>
+    public static string Answer() => EnemyController.Instance.actionQueue.Count == 0 ? "Space"
+        : EnemyController.Instance.actionQueue.Peek().attackRange switch
+        {
+            EAttackRange.ATTACK_LEFT => "RightArrow",
+            EAttackRange.ATTACK_RIGHT => "LeftArrow",
+            EAttackRange.ATTACK_MIDDLE => "DownArrow",
+            _ => "Space",
+        };
+
+    public static Health PlayerHealth => Object("Player").GetComponent<Health>();
+
     public static void NoExceptions() => Assert.Empty(Engine.Exceptions);
 }
