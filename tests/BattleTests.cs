@@ -89,4 +89,33 @@ public class BattleTests
         h.Beat();
         Assert.Equal(2, (int)GameManager.Instance.missCount);
     }
+
+    [Fact]
+    public void AnEnemysPatternRefillsForItsLevelWhileFreezeAndFireStack()
+    {
+        var h = InBattle();
+        var enemy = EnemyController.Instance;
+        var freeze = GameManager.Instance.freezeObj;
+        enemy.actionQueue.Clear();
+        enemy.Action();
+        Assert.Equal(33, enemy.actionQueue.Count);
+        enemy.Freeze(1);
+        enemy.Freeze(1);
+        Assert.True(freeze.activeSelf);
+        Assert.Equal(EAttackRange.NONE, enemy.nowAttackRange);
+        enemy.Action();
+        Assert.True(freeze.activeSelf);
+        enemy.Action();
+        Assert.False(freeze.activeSelf);
+        Assert.Equal(33, enemy.actionQueue.Count);
+        enemy.Action();
+        Assert.Equal(32, enemy.actionQueue.Count);
+
+        enemy.FireDotDamage(2);
+        enemy.FireDotDamage(2);
+        Assert.Equal(18, enemy.health.nowHealthPoint);
+        h.Do("wait 3.5");
+        Assert.Equal(16, enemy.health.nowHealthPoint);
+        Assert.False(GameManager.Instance.fireParticle.isPlaying);
+    }
 }
