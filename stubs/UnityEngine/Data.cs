@@ -111,7 +111,6 @@ namespace UnityEngine
             File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
         }
 
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void SetInt(string key, int value) => values[key] = JsonSerializer.SerializeToElement(value);
         public static void SetString(string key, string value) => values[key] = JsonSerializer.SerializeToElement(value);
         public static int GetInt(string key, int defaultValue = 0) =>
