@@ -152,7 +152,7 @@ namespace Percent
 
     public static class CrossPromotion
     {
-        public static int AdsShown { get; set; }
+        public static int AdsShown { get; private set; }
 
         public static void showAds()
         {
