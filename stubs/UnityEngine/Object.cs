@@ -50,20 +50,10 @@ namespace UnityEngine
         {
             this.name = name;
             order = Engine.NextOrder();
-            AddTransform(components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform());
+            var own = components.Contains(typeof(RectTransform)) ? new RectTransform() : new Transform();
+            own.gameObject = this;
+            this.components.Add(own);
             Engine.Register(this);
-            foreach (var type in components.Where(t => t != typeof(RectTransform) && t != typeof(Transform))) AddComponent(type);
-        }
-
-        internal void AddTransform(Transform t)
-        {
-            t.gameObject = this;
-            if (components.Count > 0 && components[0] is Transform old)
-            {
-                t.CopyFrom(old);
-                components[0] = t;
-            }
-            else components.Insert(0, t);
         }
 
         public Transform transform => (Transform)components[0];
@@ -76,11 +66,6 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform))
-            {
-                AddTransform(new RectTransform());
-                return transform;
-            }
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             Serialization.FillDefaults(c);
@@ -91,7 +76,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => transform.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => transform.GetComponentsInChildren<T>(includeInactive);
 
         public void SendMessage(string methodName) => Engine.SendMessage(this, methodName);
@@ -120,8 +104,6 @@ namespace UnityEngine
                 }
             return default;
         }
-
-        public void SendMessage(string methodName) => Engine.SendMessage(owner, methodName);
     }
 
     public class Behaviour : Component
@@ -179,17 +161,6 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
         public Vector3 localScale = Vector3.one;
-
-        internal void CopyFrom(Transform other)
-        {
-            localPosition = other.localPosition;
-            localRotation = other.localRotation;
-            localScale = other.localScale;
-            parentTransform = other.parentTransform;
-            if (parentTransform != null) parentTransform.children[parentTransform.children.IndexOf(other)] = this;
-            children.AddRange(other.children);
-            foreach (var c in children) c.parentTransform = this;
-        }
 
         public Transform parent { get => parentTransform; set => SetParent(value); }
         public int childCount => children.Count;
