@@ -27,10 +27,11 @@ public static class BattleScenes
         canvas.AddComponent<Canvas>();
         ((RectTransform)canvas.transform).sizeDelta = new Vector2(1080, 1920);
 
-        var buttons = new[] { "BtnAttack", "BtnLeft", "BtnRight", "BtnDown" };
+        var uiManager = ui ? GameUI(canvas, player) : null;
         var presses = new MyCustomButton[4];
-        if (ui) presses = GameUI(canvas, player);
-        else for (int i = 0; i < 4; i++) presses[i] = GameButton(canvas, buttons[i]);
+        string[] buttons = { "BtnAttack", "BtnLeft", "BtnRight", "BtnDown" };
+        for (int i = 0; i < 4; i++) presses[i] = GameButton(canvas, buttons[i]);
+        if (ui) Wire(uiManager, "btnAttack", presses[0], "btnLeft", presses[1], "btnRight", presses[2], "btnDown", presses[3]);
 
         var bar = Go("BeatBarPrefab");
         bar.AddComponent<BeatBar>().gameObject.AddComponent<Image>().sprite = Sprite("beat_bar");
@@ -39,7 +40,7 @@ public static class BattleScenes
         Go("Redzone", canvas).Add<UI_TraningRedzone>("leftImage", Picture(canvas, "RedzoneLeft", "redzone"),
             "rightImage", Picture(canvas, "RedzoneRight", "redzone"), "bottomImage", Picture(canvas, "RedzoneBottom", "redzone"));
 
-        var enemies = Go("EnemySpawnManager").Add<EnemySpawnManager>("golemSrc", Enemy<GolemController>("Golem"),
+        Go("EnemySpawnManager").Add<EnemySpawnManager>("golemSrc", Enemy<GolemController>("Golem"),
             "mushroomSrc", Enemy<MushroomController>("Mushroom"), "mushroomChefSrc", Enemy<MushroomController>("MushroomChef"),
             "ball_blueSrc", Enemy<BallBlueController>("BallBlue"), "eyeSrc", Enemy<EyeController>("Eye"),
             "slimeSrc", Enemy<SlimeController>("Slime"), "ball_RedSrc", Enemy<BallRedController>("BallRed"));
@@ -61,7 +62,7 @@ public static class BattleScenes
         return image.gameObject.Add<MyCustomButton>("myButtonImage", image);
     }
 
-    static MyCustomButton[] GameUI(GameObject canvas, bool player)
+    static UIGameManager GameUI(GameObject canvas, bool player)
     {
         var go = Go("UIGameManager", canvas);
         var top = Go("TopUI", canvas);
@@ -71,9 +72,6 @@ public static class BattleScenes
             "arrowMidPrefabs", Engine.MakeAsset(Picture(null, "ArrowMid", "arrow_mid").gameObject));
         var hp = Go("EnemyHP", top);
         var gauge = Go("SkillGauge", canvas);
-        var buttons = new[] { "BtnAttack", "BtnLeft", "BtnRight", "BtnDown" };
-        var presses = new MyCustomButton[4];
-        for (int i = 0; i < 4; i++) presses[i] = GameButton(canvas, buttons[i]);
 
         var score = Go("Score", canvas, false);
         var failed = Label(score, "Failed", "FAILED");
@@ -82,12 +80,11 @@ public static class BattleScenes
         var message = Go("Message");
         message.AddComponent<UI_Message>();
         Label(message, "MessageText", "");
-        go.Add<UIGameManager>("arrowGrid", arrows, "comboNumText", comboText, "gameStartCountText", Label(canvas, "Countdown", ""),
+        return go.Add<UIGameManager>("arrowGrid", arrows, "comboNumText", comboText, "gameStartCountText", Label(canvas, "Countdown", ""),
             "rewardGoldText", Label(score, "RewardGold", ""), "comboNumTrans", comboText.transform,
             "messageParentTrans", Go("Messages", canvas).transform, "topUITransform", top.transform,
             "messageSrc", Engine.MakeAsset(message), "bloodScreen", Picture(canvas, "BloodScreen", "blood"),
             "comboNumGroup", combo.AddComponent<CanvasGroup>(),
-            "btnAttack", presses[0], "btnLeft", presses[1], "btnRight", presses[2], "btnDown", presses[3],
             "counterBtn", Button(canvas, "CounterButton", "Counter!", false), "offsetSecText", player ? null : Label(canvas, "OffsetText", ""),
             "pausePopupObj", Label(canvas, "PausePopup", "PAUSED", false).gameObject,
             "skillGauge", gauge.Add<SkillGauge>("skillIcon", Picture(gauge, "SkillIcon", null), "skillGaugeTopImage", Picture(gauge, "SkillGaugeTop", "gauge")),
@@ -101,7 +98,6 @@ public static class BattleScenes
             "rankA", Sprite("rank_A"), "rankB", Sprite("rank_B"), "rankC", Sprite("rank_C"), "rankS", Sprite("rank_S"),
             "levelEasy", Sprite("level_easy"), "levelNormal", Sprite("level_normal"), "levelHard", Sprite("level_hard"),
             "rankImageTrans", rank.transform, "onemorePopupObj", Go("OneMorePopup", canvas, false));
-        return presses;
     }
 
     /// <summary>An enemy prefab: its controller, LifeObject, Health, Animator, the Model child and a Rigidbody2D child.</summary>

@@ -64,8 +64,7 @@ public class Commands
         int dot = target.LastIndexOf('.');
         string method = target.Substring(dot + 1), typeName = target.Substring(0, dot), objectName = null;
         if (typeName.Contains(':')) (objectName, typeName) = (typeName.Split(':')[0], typeName.Split(':')[1]);
-        int index = 0;
-        if (typeName.Contains('#')) (typeName, index) = (typeName.Split('#')[0], int.Parse(typeName.Split('#')[1]));
+        (typeName, int index) = Indexed(typeName);
         var script = Engine.LiveComponents<MonoBehaviour>()
             .Where(m => objectName == null || m.gameObject.name == objectName)
             .Where(m => TypeNames(m.GetType()).Contains(typeName)).ElementAtOrDefault(index)
@@ -75,6 +74,13 @@ public class Commands
         object[] args = arg == null ? null : new[] { Convert(arg, info.GetParameters()[0].ParameterType) };
         try { info.Invoke(script, args); }
         catch (TargetInvocationException e) { Engine.LogException(e.InnerException); }
+    }
+
+    /// <summary>NAME#N: the name and the index N (0 without one).</summary>
+    static (string, int) Indexed(string text)
+    {
+        var parts = text.Split('#');
+        return (parts[0], parts.Length > 1 ? int.Parse(parts[1]) : 0);
     }
 
     static IEnumerable<string> TypeNames(Type type)
@@ -88,8 +94,7 @@ public class Commands
     /// <summary>Pointer down on OBJECT[#N], an optional drag to a screen point, then up.</summary>
     void Pointer(string name, Vector2? dragTo)
     {
-        int index = 0;
-        if (name.Contains('#')) (name, index) = (name.Split('#')[0], int.Parse(name.Split('#')[1]));
+        (name, int index) = Indexed(name);
         var go = Engine.LiveObjects.Where(o => o.activeInHierarchy && o.name == name).ElementAtOrDefault(index)
             ?? throw new ArgumentException("No active object " + name);
         var data = new PointerEventData { pointerId = 0, position = go.transform.position };

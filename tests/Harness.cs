@@ -30,13 +30,14 @@ public sealed class Harness
         return h;
     }
 
-    /// <summary>From the menu into an easy battle against the stage at this slot, after the countdown.</summary>
-    public static Harness InBattle(int slot = 0, string level = "Easy")
+    public static Harness InBattle() => InMenu().ToBattle();
+
+    /// <summary>From the menu into an easy battle against the first stage, after the countdown.</summary>
+    public Harness ToBattle()
     {
-        var h = InMenu();
-        h.Do("call UIMainManager.NormalGo", "wait 1", $"call UI_StageSlot#{slot}.Select{level}", "wait 4");
+        Do("call UIMainManager.NormalGo", "wait 1", "call UI_StageSlot#0.SelectEasy", "wait 4");
         Assert.Equal("GameScene", Engine.ActiveScene.name);
-        return h;
+        return this;
     }
 
     public Harness Do(params string[] commands)
@@ -58,6 +59,8 @@ public sealed class Harness
     public static T Live<T>(int index = 0) => Engine.LiveComponents<T>().ElementAt(index);
 
     public static GameObject Object(string name) => Engine.LiveObjects.First(o => o.name == name);
+
+    public static string Text(string name) => Object(name).GetComponent<UnityEngine.UI.Text>().text;
 
     public static bool Shown(string name) => Engine.LiveObjects.Any(o => o.name == name && o.activeInHierarchy);
 

@@ -7,8 +7,6 @@ using static Harness;
 
 public class MenuTests
 {
-    static string Text(string name) => Object(name).GetComponent<Text>().text;
-
     [Fact]
     public void TitleOptionsOpenAndCloseAndTheirSettingsAreSaved()
     {
@@ -46,7 +44,7 @@ public class MenuTests
         h.Do("call UIMainManager.ChangeMode");
         Assert.Equal(EGameMode.NORMAL, PlayerInfo.Instance.SELECTEDGAMEMODE);
         h.Do("call UIMainManager.ChangeMode");
-        h.Do("call UIMainManager.NormalGo", "wait 1", "call UI_StageSlot#0.SelectEasy", "wait 4");
+        h.ToBattle();
         for (int i = 0; i < 8; i++) h.Beat(Answer() == "Space" ? "Space" : null);
         Assert.True(GameManager.Instance.hitCount > 0);
         Assert.Equal(3, PlayerHealth.nowHealthPoint);

@@ -6,8 +6,6 @@ using static Harness;
 
 public class ResultTests
 {
-    static string Text(string name) => Object(name).GetComponent<Text>().text;
-
     [Fact]
     public void WinningShowsTheScoreSavesTheClearAndUnlocksTheNextLevel()
     {
@@ -95,7 +93,7 @@ public class ResultTests
         PlayerInfo.Instance.myData.isRemoveADS = true;
         PlayerInfo.Instance.SaveData();
         h.Do("call UIGameManager.GoMainScene", "wait 1").Restart();
-        h.Do("wait 1", "call UIMainManager.NormalGo", "wait 1", "call UI_StageSlot#0.SelectEasy", "wait 4");
+        h.Do("wait 1").ToBattle();
         Assert.False(IronSource.Agent.BannerShown);
         EnemyController.Instance.Hit(1000);
         h.Do("wait 4");

@@ -10,7 +10,7 @@ public class SkillTests
         var h = InMenu();
         PlayerInfo.Instance.myData.selectedWeapon = weapon;
         if (practice) h.Do("call UIMainManager.ChangeMode");
-        return h.Do("call UIMainManager.NormalGo", "wait 1", "call UI_StageSlot#0.SelectEasy", "wait 4");
+        return h.ToBattle();
     }
 
     static float Gauge => Object("SkillGaugeTop").GetComponent<Image>().fillAmount;

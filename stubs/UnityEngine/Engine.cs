@@ -18,7 +18,7 @@ namespace UnityEngine
         static bool building;
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Behaviour> behaviours = new List<Behaviour>();
-        static readonly List<Object> pendingDestroy = new List<Object>();
+        static readonly List<GameObject> pendingDestroy = new List<GameObject>();
         static readonly HashSet<Behaviour> enabledState = new HashSet<Behaviour>();
         static readonly Dictionary<string, (int index, Action build)> scenes = new Dictionary<string, (int, Action)>();
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
@@ -163,11 +163,22 @@ namespace UnityEngine
         {
             bool now = go.activeInHierarchy;
             if (wasActive == now || building || go.isAsset) return;
-            foreach (var t in go.transform.SelfAndDescendants())
-            {
-                if (now && t.gameObject.activeInHierarchy) ActivateObject(t.gameObject);
-                if (!now) foreach (var b in t.gameObject.components.OfType<Behaviour>().ToList()) Deactivate(b);
-            }
+            if (now) ActivateTree(go);
+            else DeactivateTree(go);
+        }
+
+        /// <summary>OnDisable for every enabled script of a hierarchy, and its coroutines end.</summary>
+        static void DeactivateTree(GameObject root)
+        {
+            foreach (var t in root.transform.SelfAndDescendants())
+                foreach (var b in t.gameObject.components.OfType<Behaviour>().ToList()) Deactivate(b);
+        }
+
+        /// <summary>Awake and OnEnable for every active object of a hierarchy that has just become active.</summary>
+        static void ActivateTree(GameObject root)
+        {
+            foreach (var t in root.transform.SelfAndDescendants())
+                if (t.gameObject.activeInHierarchy) ActivateObject(t.gameObject);
         }
 
         internal static void EnabledChanged(Behaviour b)
@@ -185,33 +196,19 @@ namespace UnityEngine
             pendingDestroy.Clear();
         }
 
+        /// <summary>The scripts destroy whole GameObjects only.</summary>
         internal static void Destroy(Object obj)
         {
             if (!obj || obj.pendingDestroy) return;
             obj.pendingDestroy = true;
-            pendingDestroy.Add(obj);
+            pendingDestroy.Add((GameObject)obj);
         }
 
-        static void DestroyNow(Object obj)
+        static void DestroyNow(GameObject go)
         {
-            if (obj.destroyed) return;
-            if (obj is Component c && obj is not Transform)
-            {
-                if (c is Behaviour b)
-                {
-                    Deactivate(b);
-                    if (b.awoken) Call(b, "OnDestroy");
-                    behaviours.Remove(b);
-                }
-                c.gameObject.components.Remove(c);
-                c.destroyed = true;
-                return;
-            }
-            var go = obj as GameObject ?? ((Component)obj).gameObject;
             if (go.destroyed) return;
             var all = go.transform.SelfAndDescendants().Select(t => t.gameObject).ToList();
-            foreach (var g in all)
-                foreach (var b in g.components.OfType<Behaviour>().ToList()) Deactivate(b);
+            DeactivateTree(go);
             foreach (var g in all)
             {
                 foreach (var b in g.components.OfType<Behaviour>().ToList())
@@ -300,16 +297,14 @@ namespace UnityEngine
             var source = original is GameObject g ? g : ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
             var clone = CloneTree(source, map);
-            foreach (var pair in map.ToList())
+            foreach (var pair in map)
                 if (pair.Key is Component from && from is not Transform)
                     Serialization.Copy(from, pair.Value, map);
             clone.name = source.name + " (Clone)";
             if (parent != null) clone.transform.SetParent(parent, false);
             if (position.HasValue) clone.transform.position = position.Value;
             if (rotation.HasValue) clone.transform.rotation = rotation.Value;
-            if (!building && clone.activeInHierarchy)
-                foreach (var t in clone.transform.SelfAndDescendants())
-                    if (t.gameObject.activeInHierarchy) ActivateObject(t.gameObject);
+            if (!building && clone.activeInHierarchy) ActivateTree(clone);
             return map[original];
         }
 
