@@ -575,7 +575,7 @@ public class EnemyController : MonoBehaviour
 		float t = (float)(int)enemyLevel;
 		float num = 1f + Mathf.InverseLerp(1f, 3f, t);
 		// Reads maxHealthPoint before SetHp, so calling SetLevel twice compounds the multiplier.
-		health.SetHp((int)((float)health.maxHealthPoint * num));
+		SetHp((int)((float)health.maxHealthPoint * num));
 		return this;
 	}
 

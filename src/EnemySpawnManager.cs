@@ -208,6 +208,14 @@ public class EnemySpawnManager : MonoBehaviour
 
     public void InfinityModeEnemyDie()
     {
+        // The dead enemy's hit writes its 0 HP to the label after this returns, so the next enemy
+        // spawns a frame later and its own HP stays shown.
+        StartCoroutine(SpawnNextFrame());
+    }
+
+    private IEnumerator SpawnNextFrame()
+    {
+        yield return null;
         SpawnInfinityEnemy();
     }
 

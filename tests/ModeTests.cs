@@ -69,9 +69,11 @@ public class ModeTests
         string song = BGMManager.Instance.AUDIOSOURCE.clip.name;
         h.Beat();
         first.Hit(1000);
+        Engine.Step();
         var second = EnemyController.Instance;
         Assert.NotSame(first, second);
         Assert.False(second.health.isDie);
+        Assert.Equal($"{second.health.maxHealthPoint}/{second.health.maxHealthPoint}", Text("EnemyHPText"));
         h.Do("wait 3");
         Assert.False(first.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);

@@ -19,7 +19,7 @@ public class ResultTests
 
         h.Do("call UIGameManager.GoNextLevel", "wait 1");
         Assert.Equal(EStageLevel.NORMAL, PlayerInfo.Instance.STAGELEVEL);
-        Assert.Equal(30, EnemyController.Instance.health.maxHealthPoint);
+        Assert.Equal("30/30", Text("EnemyHPText"));
         h.Do("call UIGameManager.GoMainScene", "wait 2");
         Assert.True(Shown("Normal") && Shown("StageGrid"));
         NoExceptions();
