@@ -35,7 +35,7 @@ public static class BattleScenes
 
         var bar = Go("BeatBarPrefab");
         bar.AddComponent<BeatBar>().gameObject.AddComponent<Image>().sprite = Sprite("beat_bar");
-        Go("BeatBarManager", canvas).Add<BeatBarManager>("heartTransform", Picture(canvas, "BeatHeart", "beat_heart").transform,
+        var beats = Go("BeatBarManager", canvas).Add<BeatBarManager>("heartTransform", Picture(canvas, "BeatHeart", "beat_heart").transform,
             "barListTransform", Go("Bars", canvas).transform, "beatBarSrc", Engine.MakeAsset(bar), "heartBG", Picture(canvas, "BeatHeartBG", "beat_heart_bg"));
         Go("Redzone", canvas).Add<UI_TraningRedzone>("leftImage", Picture(canvas, "RedzoneLeft", "redzone"),
             "rightImage", Picture(canvas, "RedzoneRight", "redzone"), "bottomImage", Picture(canvas, "RedzoneBottom", "redzone"));
@@ -48,6 +48,10 @@ public static class BattleScenes
         if (!player)
         {
             Object.Instantiate(Enemy<SlimeController>("SyncEnemy")).name = "SyncEnemy";
+            OnClick(Button(canvas, "SyncPlayButton", "Play"), beats.SyncOffsetPlay);
+            OnClick(Button(canvas, "SyncPlusButton", "+"), beats.SyncOffsetPlus);
+            OnClick(Button(canvas, "SyncMinusButton", "-"), beats.SyncOffsetMinus);
+            OnClick(Button(canvas, "SyncOkButton", "OK"), beats.SyncOffsetOk);
             return;
         }
         var controller = Player(canvas);
@@ -71,26 +75,33 @@ public static class BattleScenes
         var arrows = Go("ArrowGrid", top).Add<PartternArrowGrid>("arrowPrefabs", Engine.MakeAsset(Picture(null, "Arrow", "arrow").gameObject),
             "arrowMidPrefabs", Engine.MakeAsset(Picture(null, "ArrowMid", "arrow_mid").gameObject));
         var hp = Go("EnemyHP", top);
+        var pause = Button(top, "PauseButton", "Pause");
+        var pausePopup = Label(canvas, "PausePopup", "PAUSED", false).gameObject;
+        var resume = Button(pausePopup, "ResumeButton", "Resume");
+        var pauseHome = Button(pausePopup, "PauseHomeButton", "Menu");
         var gauge = Go("SkillGauge", canvas);
 
         var score = Go("Score", canvas, false);
         var failed = Label(score, "Failed", "FAILED");
         var success = Label(score, "Success", "CLEAR");
         var rank = Picture(score, "Rank", null);
+        var next = Button(score, "NextButton", "Next level", false);
+        var replay = Button(score, "ReplayButton", "Replay");
+        var home = Button(score, "HomeButton", "Menu");
         var message = Go("Message");
         message.AddComponent<UI_Message>();
         Label(message, "MessageText", "");
-        return go.Add<UIGameManager>("arrowGrid", arrows, "comboNumText", comboText, "gameStartCountText", Label(canvas, "Countdown", ""),
+        var manager = go.Add<UIGameManager>("arrowGrid", arrows, "comboNumText", comboText, "gameStartCountText", Label(canvas, "Countdown", ""),
             "rewardGoldText", Label(score, "RewardGold", ""), "comboNumTrans", comboText.transform,
             "messageParentTrans", Go("Messages", canvas).transform, "topUITransform", top.transform,
             "messageSrc", Engine.MakeAsset(message), "bloodScreen", Picture(canvas, "BloodScreen", "blood"),
             "comboNumGroup", combo.AddComponent<CanvasGroup>(),
             "counterBtn", Button(canvas, "CounterButton", "Counter!", false), "offsetSecText", player ? null : Label(canvas, "OffsetText", ""),
-            "pausePopupObj", Label(canvas, "PausePopup", "PAUSED", false).gameObject,
+            "pausePopupObj", pausePopup,
             "skillGauge", gauge.Add<SkillGauge>("skillIcon", Picture(gauge, "SkillIcon", null), "skillGaugeTopImage", Picture(gauge, "SkillGaugeTop", "gauge")),
             "faceImage", Picture(score, "EnemyFace", null), "enemyNameText", Label(score, "EnemyName", ""),
             "enemyHpCanvas", hp.Add<HPCanvas>("topImage", Picture(hp, "EnemyHPBar", "hp_bar"), "hpText", Label(hp, "EnemyHPText", "")),
-            "nextButtonObj", Button(score, "NextButton", "Next level", false), "nextButtonOffObj", Button(score, "NextButtonOff", "Next level (locked)", false),
+            "nextButtonObj", next, "nextButtonOffObj", Button(score, "NextButtonOff", "Next level (locked)", false),
             "scoreObj", score, "failedObjs", Array(failed.gameObject), "successObjs", Array(success.gameObject),
             "timeText", Label(score, "Time", ""), "missCountText", Label(score, "MissCount", ""), "hitCountText", Label(score, "HitCount", ""),
             "counterCountText", Label(score, "CounterCount", ""), "rankImage", rank, "levelImage", Picture(score, "Level", null),
@@ -98,6 +109,13 @@ public static class BattleScenes
             "rankA", Sprite("rank_A"), "rankB", Sprite("rank_B"), "rankC", Sprite("rank_C"), "rankS", Sprite("rank_S"),
             "levelEasy", Sprite("level_easy"), "levelNormal", Sprite("level_normal"), "levelHard", Sprite("level_hard"),
             "rankImageTrans", rank.transform, "onemorePopupObj", Go("OneMorePopup", canvas, false));
+        OnClick(pause, manager.GamePause);
+        OnClick(resume, manager.GamePause);
+        OnClick(pauseHome, manager.GoMainScene);
+        OnClick(next, manager.GoNextLevel);
+        OnClick(replay, manager.GoReplay);
+        OnClick(home, manager.GoMainScene);
+        return manager;
     }
 
     /// <summary>An enemy prefab: its controller, LifeObject, Health, Animator, the Model child and a Rigidbody2D child.</summary>
@@ -153,10 +171,14 @@ public static class BattleScenes
         }
         var score = Go("TutorialScore", canvas);
         Label(score, "TutorialScoreText", "Tutorial complete!");
-        Button(score, "GoMainButton", "Go to the menu");
+        var goMain = Button(score, "GoMainButton", "Go to the menu");
+        var message = Button(canvas, "TutorialMessage", "Follow the prompts on the beat. Tap to start!", false);
+        var skip = Button(message, "SkipButton", "Skip");
         var tutorial = go.Add<UITutorialManager>("attackTutoObj", prompts[0], "leftTutoObj", prompts[1], "rightTutoObj", prompts[2],
-            "downTutoObj", prompts[3], "tutoMessageObj", Button(canvas, "TutorialMessage", "Follow the prompts on the beat. Tap to start!", false),
-            "scoreObj", score);
+            "downTutoObj", prompts[3], "tutoMessageObj", message, "scoreObj", score);
+        OnClick(message, tutorial.GameStart);
+        OnClick(skip, tutorial.GoMainScene);
+        OnClick(goMain, tutorial.GoMainScene);
         buttons[0].onPress.AddListener(tutorial.AttackTutorialOff);
         buttons[1].onPress.AddListener(tutorial.LeftTutorialOff);
         buttons[2].onPress.AddListener(tutorial.RightTutorialOff);

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -21,12 +22,12 @@ public class Commands
     /// <summary>Runs one command line; false after `quit`.</summary>
     public bool Execute(string line)
     {
-        int hash = line.IndexOf('#');
-        if (hash == 0 || (hash > 0 && char.IsWhiteSpace(line[hash - 1]))) line = line.Substring(0, hash);
+        var comment = Regex.Match(line, @"(^|\s)#");
+        if (comment.Success) line = line.Substring(0, comment.Index);
         var words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         if (words.Length == 0) return true;
         try { return Run(words); }
-        catch (ArgumentException e)
+        catch (Exception e)
         {
             output.WriteLine("! " + e.Message);
             return true;
@@ -56,7 +57,10 @@ public class Commands
         return true;
     }
 
-    /// <summary>call [OBJECT:]TYPE[#N].METHOD [ARG]</summary>
+    /// <summary>The stage tool's methods, which the inspector runs rather than a button.</summary>
+    static readonly string[] stageTool = { "execute", "execute2", "LoadStageEnemy" };
+
+    /// <summary>call [OBJECT:]TYPE[#N].METHOD: presses a shown button wired to METHOD on that script (the stage tool takes [ARG]).</summary>
     void Call(string text)
     {
         var words = text.Split(' ', 2);
@@ -69,11 +73,23 @@ public class Commands
             .Where(m => objectName == null || m.gameObject.name == objectName)
             .Where(m => TypeNames(m.GetType()).Contains(typeName)).ElementAtOrDefault(index)
             ?? throw new ArgumentException("No live " + typeName + " #" + index);
-        var info = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-            .First(m => m.Name == method && m.GetParameters().Length == (arg == null ? 0 : 1));
-        object[] args = arg == null ? null : new[] { Convert(arg, info.GetParameters()[0].ParameterType) };
-        try { info.Invoke(script, args); }
-        catch (TargetInvocationException e) { Engine.LogException(e.InnerException); }
+        Action press;
+        if (script is StageDataManager && stageTool.Contains(method))
+        {
+            var info = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+                .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == (arg == null ? 0 : 1))
+                ?? throw new ArgumentException("StageDataManager has no " + method + (arg == null ? " without an argument" : " with one argument"));
+            object[] args = arg == null ? null : new[] { Convert(arg, info.GetParameters()[0].ParameterType) };
+            press = () => info.Invoke(script, args);
+        }
+        else
+        {
+            var button = Engine.LiveComponents<UnityEngine.UI.Button>().FirstOrDefault(b => b.enabled && arg == null && b.onClick.Calls(script, method))
+                ?? throw new ArgumentException("No shown button calls " + typeName + "." + method + (arg == null ? "" : " " + arg));
+            press = button.onClick.Invoke;
+        }
+        try { press(); }
+        catch (Exception e) { Engine.LogException(e is TargetInvocationException t ? t.InnerException : e); }
     }
 
     /// <summary>NAME#N: the name and the index N (0 without one).</summary>

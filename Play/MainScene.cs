@@ -3,6 +3,7 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using EZObjectPools;
 using Percent.Event;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using static Build;
 
@@ -130,49 +131,53 @@ public static class MainScene
         canvas.AddComponent<Canvas>();
         ((RectTransform)canvas.transform).sizeDelta = new Vector2(1080, 1920);
 
+        var main = Go("UIMainManager").AddComponent<UIMainManager>();
         var top = Go("TopUI", canvas, false);
-        Button(top, "BackButton", "Back");
         var coins = Go("CoinUI", canvas);
         Picture(coins, "CoinIcon", "coin");
         Label(coins, "CoinText", "0");
         coins.AddComponent<UI_Coin>();
 
-        var title = Title(canvas);
+        var title = Title(canvas, main);
         var select = Go("Select", canvas, false);
         Label(select, "SelectTitle", "Select");
-        Button(select, "AdventureButton", "Adventure");
-        Button(select, "InfinityButton", "Infinity");
-        Button(select, "ShopButton", "Shop");
-        Button(select, "SyncButton", "Sync");
-        var adventureOn = Button(select, "AdventureModeOn", "Adventure: OFF", false);
-        var adventureOff = Button(select, "AdventureModeOff", "Adventure: ON");
-        var trainingOn = Button(select, "TrainingModeOn", "Training: OFF");
-        var trainingOff = Button(select, "TrainingModeOff", "Training: ON", false);
-        var normal = Normal(canvas);
-        var (shop, grid) = Shop(canvas);
-        var gacha = Gacha(canvas);
+        OnClick(Button(select, "AdventureButton", "Adventure"), main.NormalGo);
+        OnClick(Button(select, "InfinityButton", "Infinity"), main.GoSceneInfinityMode);
+        OnClick(Button(select, "ShopButton", "Shop"), main.ShopGo);
+        OnClick(Button(select, "SyncButton", "Sync"), main.GoSceneSyncCheck);
+        OnClick(Button(select, "SelectBackButton", "Back"), main.SelectBack);
+        var adventureOn = OnClick(Button(select, "AdventureModeOn", "Adventure: OFF", false), main.ChangeMode);
+        var adventureOff = OnClick(Button(select, "AdventureModeOff", "Adventure: ON"), main.ChangeMode);
+        var trainingOn = OnClick(Button(select, "TrainingModeOn", "Training: OFF"), main.ChangeMode);
+        var trainingOff = OnClick(Button(select, "TrainingModeOff", "Training: ON", false), main.ChangeMode);
+        var normal = Normal(canvas, main);
+        var (shop, grid) = Shop(canvas, main);
+        var gacha = Gacha(canvas, main);
         var model = Go("CharacterModel", canvas);
         Go("Character", model).AddComponent<SpriteRenderer>().sprite = Sprite("character");
         Go("WeaponSlot", model).AddComponent<CharacterWeaponSlot>();
 
-        Go("UIMainManager").Add<UIMainManager>("topUIObj", top, "adventureModeOnObj", adventureOn,
+        Wire(main, "topUIObj", top, "adventureModeOnObj", adventureOn,
             "adventureModeOffObj", adventureOff, "traningModeOnObj", trainingOn, "traningModeOffObj", trainingOff,
             "titleObj", title, "selectObj", select, "normalObj", normal, "shopObj", shop, "gachaObj", gacha,
             "characterModelObj", model, "titleScene", title, "weaponGrid", grid, "coinTopUIObj", coins);
     }
 
-    static GameObject Title(GameObject canvas)
+    static GameObject Title(GameObject canvas, UIMainManager main)
     {
         var title = Go("Title", canvas);
         Label(title, "Logo", "RHYTHM BATTLE");
-        Button(title, "StartButton", "Start");
-        var noAds = Button(title, "NoAdsButton", "Remove Ads");
+        OnClick(Button(title, "StartButton", "Start"), main.SelectGo);
+        var noAds = OnClick(Button(title, "NoAdsButton", "Remove Ads"), main.NoADs);
+        OnClick(Button(title, "RestoreButton", "Restore purchases"), main.Restore);
+        var shop = Button(title, "TitleShopButton", "Shop");
         var wheelBig = Picture(title, "WheelBig", "wheel_big");
         var wheelSmall = Picture(title, "WheelSmall", "wheel_small");
         var left = Picture(title, "LeftWeapon", "title_weapon");
         var right = Picture(title, "RightWeapon", "title_weapon");
         var box = Picture(title, "GachaBox", "box_close");
         var black = Picture(title, "OptionDim", "dim");
+        black.color = new Color(0f, 0f, 0f, 0f);
         var grid = Go("OptionGrid", title).AddComponent<GridLayoutGroup>();
         var sound = Picture(grid.gameObject, "OptionSound", "option");
         var music = Picture(grid.gameObject, "OptionMusic", "option");
@@ -192,12 +197,21 @@ public static class MainScene
             "boxOpen", Sprite("box_open"), "boxClose", Sprite("box_close"),
             "soundOn", soundOn, "soundOff", soundOff, "musicOn", musicOn, "musicOff", musicOff);
         optionButton.onClick.AddListener(direction.OptionOpen);
+        OnClick(shop, direction.GoShop);
+        OnClick(box.gameObject, direction.GoGacha);
+        OnClick(soundOn, direction.SoundOn);
+        OnClick(soundOff, direction.SoundOff);
+        OnClick(musicOn, direction.MusicOn);
+        OnClick(musicOff, direction.MusicOff);
+        OnClick(video.gameObject, direction.OpenYT);
+        OnClick(more.gameObject, direction.OpenMoreGame);
         return title;
     }
 
-    static GameObject Normal(GameObject canvas)
+    static GameObject Normal(GameObject canvas, UIMainManager main)
     {
         var normal = Go("Normal", canvas, false);
+        OnClick(Button(normal, "NormalBackButton", "Back"), main.NormalBack);
         var back = Picture(normal, "NormalBack", "normal_back");
         var logo = Label(normal, "StageLogo", "Adventure");
         var heart = Picture(normal, "BonusHeart", "heart");
@@ -209,10 +223,11 @@ public static class MainScene
         var damage = Label(normal, "WeaponDamage", "0");
         var skill = Go("SkillContent", normal);
         var skillText = Label(skill, "SkillContentText", "");
-        normal.Add<UI_NormalSceneDirection>("normalBackTrans", back.transform, "stageLogoTrans", logo.transform,
+        var direction = normal.Add<UI_NormalSceneDirection>("normalBackTrans", back.transform, "stageLogoTrans", logo.transform,
             "rectMaskTrans", Go("RectMask", normal).transform, "rectMaskDeckTrans", Go("RectMaskDeck", normal).transform,
             "bonusHeartTrans", heart.transform, "damageText", damage, "bonusHeartText", bonusText, "bonusADBtn", button,
             "skillcontentObj", skill, "skillcontentText", skillText, "weaponImage", weapon);
+        OnClick(adButton, direction.ShowADBonusHeart);
 
         var grid = Go("StageGrid", normal);
         var soon = Label(grid, "ComingSoon", "Coming soon");
@@ -223,13 +238,15 @@ public static class MainScene
     static GameObject StageSlotPrefab()
     {
         var slot = Go("StageSlot");
+        var component = slot.AddComponent<UI_StageSlot>();
         var name = Label(slot, "Name", "");
         var profile = Picture(slot, "Profile", null);
         var fields = new List<object> { "nameText", name, "profileImage", profile };
-        foreach (var level in new[] { "easy", "normal", "hard" })
+        var selects = new Dictionary<string, UnityAction> { ["easy"] = component.SelectEasy, ["normal"] = component.SelectNormal, ["hard"] = component.SelectHard };
+        foreach (var level in selects.Keys)
         {
             string upper = char.ToUpper(level[0]) + level.Substring(1);
-            var button = Button(slot, upper + "Button", upper);
+            var button = OnClick(Button(slot, upper + "Button", upper), selects[level]);
             var lockObj = Picture(slot, upper + "Lock", "lock").gameObject;
             var rank = Go(upper + "Rank", slot);
             var rankText = Label(rank, upper + "RankText", "");
@@ -244,16 +261,17 @@ public static class MainScene
         }
         var faceChain = Picture(slot, "FaceChain", "chain_face").gameObject;
         faceChain.AddComponent<Animator>().clips.Add(Clip("Do", 1f, (0.5f, "DoIt")));
-        var reward = Go("RewardButton", slot, false);
+        var reward = OnClick(Go("RewardButton", slot, false), component.ReceiveReward);
         fields.AddRange(new object[] { "faceChainObj", faceChain, "profileChain", faceChain.Add<ProfileChainDir>("myProfileImage", profile),
             "rewardBtnObj", reward, "rewardImage", Picture(reward, "RewardImage", "coin"), "rewardText", Label(reward, "RewardText", "") });
-        slot.Add<UI_StageSlot>(fields.ToArray());
+        Wire(component, fields.ToArray());
         return Engine.MakeAsset(slot);
     }
 
-    static (GameObject, UI_ShopGrid) Shop(GameObject canvas)
+    static (GameObject, UI_ShopGrid) Shop(GameObject canvas, UIMainManager main)
     {
         var shop = Go("Shop", canvas, false);
+        OnClick(Button(shop, "ShopBackButton", "Back"), main.ShopBack);
         var logo = Label(shop, "StoreLogo", "Shop");
         var back = Picture(shop, "StoreBack", "store_back");
         var black = Picture(shop, "StoreCover", "dim");
@@ -270,6 +288,8 @@ public static class MainScene
             "useButtonObj", use, "inappButtonObj", inapp, "inappPriceText", Label(inapp, "Price", ""),
             "selectedWeaponNameText", Label(shop, "SelectedWeaponName", ""), "selectedWeaponDamageText", Label(shop, "SelectedWeaponDamage", ""),
             "selectedWeaponContentText", Label(shop, "SelectedWeaponContent", ""), "blankTrans", blank.transform, "blankLasts", blankLasts);
+        OnClick(use, component.Use);
+        OnClick(inapp, component.InappBuy);
         return (shop, component);
     }
 
@@ -290,15 +310,17 @@ public static class MainScene
         return Engine.MakeAsset(slot);
     }
 
-    static GameObject Gacha(GameObject canvas)
+    static GameObject Gacha(GameObject canvas, UIMainManager main)
     {
         var gacha = Go("Gacha", canvas, false);
         var chest = Picture(gacha, "Chest", "chest_close");
         var weapon = Go("GachaWeapon", gacha, false);
         var needMore = Go("NeedMoreCoins", (Transform)null);
         Label(needMore, "NeedMoreText", "You need 500 coins!");
-        gacha.Add<UI_Gacha>("gachaButtonObj", Button(gacha, "GachaButton", "Open a chest (500)"),
-            "okayButtonObj", Button(gacha, "OkayButton", "OKAY"), "backButtonObj", Button(gacha, "GachaBackButton", "Back"),
+        var component = gacha.AddComponent<UI_Gacha>();
+        Wire(component, "gachaButtonObj", OnClick(Button(gacha, "GachaButton", "Open a chest (500)"), component.GetWeapon),
+            "okayButtonObj", OnClick(Button(gacha, "OkayButton", "OKAY"), component.OKAY),
+            "backButtonObj", OnClick(Button(gacha, "GachaBackButton", "Back"), main.GachaBack),
             "getPreviewObj", Label(gacha, "GachaPreview", "Normal 60% / Silver 25% / Gold 10% / Legendary 5%").gameObject,
             "weaponSlotImage", Picture(weapon, "GachaWeaponImage", null), "weaponNameText", Label(weapon, "GachaWeaponName", ""),
             "weaponTrans", weapon.transform, "chestTrans", chest.transform, "chestImage", chest,

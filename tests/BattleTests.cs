@@ -29,7 +29,7 @@ public class BattleTests
     [Fact]
     public void ABattleCountsDownPlaysTheSongOnItsTempoAndGradesTheBeats()
     {
-        var h = InMenu().Do("call UIMainManager.NormalGo", "wait 1", "call UI_StageSlot#0.SelectEasy", "wait 0.2");
+        var h = InMenu().Do("call UIMainManager.SelectGo", "call UIMainManager.NormalGo", "wait 1", "call UI_StageSlot#0.SelectEasy", "wait 0.2");
         var countdown = Object("Countdown").GetComponent<Text>();
         var seen = new List<string>();
         for (int i = 0; i < 200; i++, Engine.Step()) if (countdown.text != "" && seen.LastOrDefault() != countdown.text) seen.Add(countdown.text);

@@ -35,6 +35,7 @@ public sealed class Harness
     /// <summary>From the menu into an easy battle against the first stage, after the countdown.</summary>
     public Harness ToBattle()
     {
+        if (!Shown("Select")) Do("call UIMainManager.SelectGo");
         Do("call UIMainManager.NormalGo", "wait 1", "call UI_StageSlot#0.SelectEasy", "wait 4");
         Assert.Equal("GameScene", Engine.ActiveScene.name);
         return this;

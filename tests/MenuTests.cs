@@ -38,7 +38,7 @@ public class MenuTests
     [Fact]
     public void TrainingModeCostsNeitherSideHitPoints()
     {
-        var h = InMenu().Do("call UIMainManager.ChangeMode");
+        var h = InMenu().Do("call UIMainManager.SelectGo", "call UIMainManager.ChangeMode");
         Assert.Equal(EGameMode.PRACTICE, PlayerInfo.Instance.SELECTEDGAMEMODE);
         Assert.True(Object("TrainingModeOff").activeSelf && Object("AdventureModeOn").activeSelf);
         h.Do("call UIMainManager.ChangeMode");
@@ -59,7 +59,7 @@ public class MenuTests
         PlayerInfo.Instance.StageEasyClear(EEnemy.GOLEM, ERank.A);
         PlayerInfo.Instance.StageNormalWatchChain(EEnemy.GOLEM);
         PlayerInfo.Instance.StageNormalClear(EEnemy.GOLEM, ERank.B_M);
-        h.Do("call UIMainManager.NormalGo", "wait 0.5");
+        h.Do("call UIMainManager.SelectGo", "call UIMainManager.NormalGo", "wait 0.5");
         GameObject Part(int slot, string field) => (GameObject)Field(Live<UI_StageSlot>(slot), field);
         Assert.Equal(("A", "B-"), (((Text)Field(Live<UI_StageSlot>(0), "easyRankText")).text, ((Text)Field(Live<UI_StageSlot>(0), "normalRankText")).text));
         Assert.True(Part(0, "hardLockObj").activeSelf && !Part(0, "hardButton").activeSelf);
@@ -112,6 +112,10 @@ public class MenuTests
         var h = InMenu().Do("call UI_TitleSceneDirection.GoShop", "wait 1.5", "drag Weapon#12 540 1500", "call UI_ShopGrid.InappBuy", "wait 0.5");
         Assert.False(Shown("InappLoading"));
         Assert.False(PlayerInfo.Instance.IsHaveWeapon(EWeapon.GOLD_FIRE));
+        var refused = new System.IO.StringWriter();
+        new Commands(refused).Execute("call UI_ShopGrid.Use");
+        Assert.StartsWith("! ", refused.ToString());
+        Assert.Equal(EWeapon.Wood_Short, PlayerInfo.Instance.myData.selectedWeapon);
         h.Do("call UIMainManager.Restore");
         Assert.True(Shown("InappLoading"));
         h.Do("wait 1.5");

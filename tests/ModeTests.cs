@@ -33,7 +33,7 @@ public class ModeTests
     [Fact]
     public void SyncCalibrationPlaysTheSyncBeatAndSavesTheOffset()
     {
-        var h = InMenu().Do("call UIMainManager.GoSceneSyncCheck", "wait 4", "call BeatBarManager.SyncOffsetPlay", "wait 2");
+        var h = InMenu().Do("call UIMainManager.SelectGo", "call UIMainManager.GoSceneSyncCheck", "wait 4", "call BeatBarManager.SyncOffsetPlay", "wait 2");
         Assert.Equal("SyncBeat", BGMManager.Instance.AUDIOSOURCE.clip.name);
         Assert.True(Engine.LiveComponents<BeatBar>().GetEnumerator().MoveNext());
         h.Do("call BeatBarManager.SyncOffsetPlus", "call BeatBarManager.SyncOffsetMinus", "call BeatBarManager.SyncOffsetMinus");
@@ -52,7 +52,7 @@ public class ModeTests
     {
         var h = InMenu();
         PlayerInfo.Instance.myData.syncOffset = offset;
-        h.Do("call UIMainManager.NormalGo", "wait 1", "call UI_StageSlot#0.SelectEasy", "wait 3.5");
+        h.Do("call UIMainManager.SelectGo", "call UIMainManager.NormalGo", "wait 1", "call UI_StageSlot#0.SelectEasy", "wait 3.5");
         while (FrontBar() == null) Engine.Step();
         Assert.InRange(BGMManager.Instance.AUDIOSOURCE.time - offset, 60f / 97f - 0.05f, 60f / 97f + 0.05f);
         while (FrontBar().rectTransform.anchoredPosition3D.x > 0) Engine.Step();
@@ -62,7 +62,7 @@ public class ModeTests
     [Fact]
     public void InfinityModeSpawnsTheNextStageWhenAnEnemyDies()
     {
-        var h = InMenu().Do("call UIMainManager.GoSceneInfinityMode", "wait 4");
+        var h = InMenu().Do("call UIMainManager.SelectGo", "call UIMainManager.GoSceneInfinityMode", "wait 4");
         var first = EnemyController.Instance;
         Assert.NotNull(first);
         Assert.True(BGMManager.Instance.AUDIOSOURCE.isPlaying);

@@ -20,7 +20,7 @@ public class ResultTests
         h.Do("call UIGameManager.GoNextLevel", "wait 1");
         Assert.Equal(EStageLevel.NORMAL, PlayerInfo.Instance.STAGELEVEL);
         Assert.Equal("30/30", Text("EnemyHPText"));
-        h.Do("call UIGameManager.GoMainScene", "wait 2");
+        h.Do("call UIGameManager.GamePause", "call UIGameManager.GoMainScene", "wait 2");
         Assert.True(Shown("Normal") && Shown("StageGrid"));
         NoExceptions();
     }
@@ -71,12 +71,13 @@ public class ResultTests
     [Fact]
     public void TheBonusHeartFromARewardedVideoLastsOneBattle()
     {
-        var h = InMenu().Do("call UIMainManager.NormalGo", "wait 1", "call UI_NormalSceneDirection.ShowADBonusHeart", "wait 1");
+        var h = InMenu().Do("call UIMainManager.SelectGo", "call UIMainManager.NormalGo", "wait 1", "call UI_NormalSceneDirection.ShowADBonusHeart", "wait 1");
         Assert.Equal("x3", Text("BonusHeartText"));
         h.Do("call UI_StageSlot#0.SelectEasy", "wait 1");
         Assert.Equal(6, PlayerHealth.nowHealthPoint);
         Assert.True(Shown("Heart6"));
-        h.Do("call UIGameManager.GoReplay", "wait 1");
+        EnemyController.Instance.Hit(1000);
+        h.Do("wait 4", "call UIGameManager.GoReplay", "wait 1");
         Assert.Equal(3, PlayerHealth.nowHealthPoint);
         NoExceptions();
     }
@@ -93,7 +94,7 @@ public class ResultTests
         PlayerInfo.Instance.myData.isRemoveADS = true;
         PlayerInfo.Instance.SaveData();
         h.Do("call UIGameManager.GoMainScene", "wait 1").Restart();
-        h.Do("wait 1").ToBattle();
+        h.Do("wait 1", "call UIMainManager.SelectGo", "call UIMainManager.NormalGo", "wait 3", "call UI_StageSlot#0.SelectNormal", "wait 4");
         Assert.False(IronSource.Agent.BannerShown);
         EnemyController.Instance.Hit(1000);
         h.Do("wait 4");

@@ -9,7 +9,7 @@ public class SkillTests
     {
         var h = InMenu();
         PlayerInfo.Instance.myData.selectedWeapon = weapon;
-        if (practice) h.Do("call UIMainManager.ChangeMode");
+        if (practice) h.Do("call UIMainManager.SelectGo", "call UIMainManager.ChangeMode");
         return h.ToBattle();
     }
 

@@ -57,12 +57,31 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
+        // The calls a scene or prefab wires in the editor: serialized, so a clone calls its own copy of the target.
+        [SerializeField] List<PersistentCall> persistentCalls = new List<PersistentCall>();
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveAllListeners() => listeners.Clear();
+
+        /// <summary>What the editor's UnityEventTools.AddPersistentListener records: the target and the method's name.</summary>
+        public void AddPersistentListener(UnityAction call) =>
+            persistentCalls.Add(new PersistentCall { target = (Object)call.Target, methodName = call.Method.Name });
+
+        public bool Calls(Object target, string methodName) =>
+            persistentCalls.Exists(p => ReferenceEquals(p.target, target) && p.methodName == methodName)
+            || listeners.Exists(l => ReferenceEquals(l.Target, target) && l.Method.Name == methodName);
+
         public void Invoke()
         {
+            foreach (var call in persistentCalls.ToArray()) call.target.GetType().GetMethod(call.methodName, Type.EmptyTypes).Invoke(call.target, null);
             foreach (var call in listeners.ToArray()) call();
         }
+    }
+
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object target;
+        public string methodName;
     }
 }
 
