@@ -84,8 +84,9 @@ public class Commands
         }
         else
         {
-            var button = Engine.LiveComponents<UnityEngine.UI.Button>().FirstOrDefault(b => b.enabled && arg == null && b.onClick.Calls(script, method))
-                ?? throw new ArgumentException("No shown button calls " + typeName + "." + method + (arg == null ? "" : " " + arg));
+            if (arg != null) throw new ArgumentException("A button takes no argument: " + arg);
+            var button = Engine.LiveComponents<UnityEngine.UI.Button>().FirstOrDefault(b => b.enabled && b.onClick.Calls(script, method))
+                ?? throw new ArgumentException("No shown button calls " + typeName + "." + method);
             press = button.onClick.Invoke;
         }
         try { press(); }

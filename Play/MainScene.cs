@@ -242,11 +242,12 @@ public static class MainScene
         var name = Label(slot, "Name", "");
         var profile = Picture(slot, "Profile", null);
         var fields = new List<object> { "nameText", name, "profileImage", profile };
-        var selects = new Dictionary<string, UnityAction> { ["easy"] = component.SelectEasy, ["normal"] = component.SelectNormal, ["hard"] = component.SelectHard };
-        foreach (var level in selects.Keys)
+        var levels = new (string, EStageLevel, UnityAction)[]
+            { ("easy", EStageLevel.EASY, component.SelectEasy), ("normal", EStageLevel.NORMAL, component.SelectNormal), ("hard", EStageLevel.HARD, component.SelectHard) };
+        foreach (var (level, stageLevel, select) in levels)
         {
             string upper = char.ToUpper(level[0]) + level.Substring(1);
-            var button = OnClick(Button(slot, upper + "Button", upper), selects[level]);
+            var button = OnClick(Button(slot, upper + "Button", upper), select);
             var lockObj = Picture(slot, upper + "Lock", "lock").gameObject;
             var rank = Go(upper + "Rank", slot);
             var rankText = Label(rank, upper + "RankText", "");
@@ -255,7 +256,7 @@ public static class MainScene
                 (0.45f, "ChainUnLock"), (0.5f, "DoIt"), (0.9f, "ChainUnLock02")));
             var chainDir = chain.Add<ChainAnimDir>("offImage", Picture(chain, upper + "ChainOff", "chain"),
                 "onImage", Picture(chain, upper + "ChainOn", "chain_open", false), "myLockObj", lockObj, "myUnLockObj", button);
-            chainDir.myLevel = level == "easy" ? EStageLevel.EASY : level == "normal" ? EStageLevel.NORMAL : EStageLevel.HARD;
+            chainDir.myLevel = stageLevel;
             fields.AddRange(new object[] { level + "Button", button, level + "LockObj", lockObj, level + "RankText", rankText,
                 level + "RankObj", rank, level + "Chain", chainDir });
         }
