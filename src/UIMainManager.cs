@@ -182,6 +182,7 @@ public class UIMainManager : MonoBehaviour
         }
 
         CoinUIOff();
+        FrontUI.Instance.LoadingOff();
     }
 
     private void SelectClose()

@@ -73,8 +73,10 @@ public class MenuTests
         golem.Check();
         mushroom.Check();
         Assert.False(golem.isHardWatchChain || mushroom.isEasyWatchChain);
+        h.Do("call UIMainManager.NormalBack", "wait 1");
+        Assert.True(Shown("Select") && !Shown("Loading"));
 
-        h.Do("call UI_StageSlot#1.SelectEasy", "wait 4");
+        h.Do("call UIMainManager.NormalGo", "wait 0.5", "call UI_StageSlot#1.SelectEasy", "wait 4");
         Assert.Equal("GameScene", Engine.ActiveScene.name);
         Assert.IsType<MushroomController>(EnemyController.Instance);
         Assert.Equal("Black Rock Loop", BGMManager.Instance.AUDIOSOURCE.clip.name);
