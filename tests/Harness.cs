@@ -1,7 +1,5 @@
-using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -65,15 +63,7 @@ public sealed class Harness
 
     public static bool Shown(string name) => Engine.LiveObjects.Any(o => o.name == name && o.activeInHierarchy);
 
-    public static object Field(object target, string name)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-            if (f != null) return f.GetValue(target);
-        }
-        throw new ArgumentException(name);
-    }
+    public static object Field(object target, string name) => Build.Field(target.GetType(), name).GetValue(target);
 
     /// <summary>Runs frames until the front beat bar is in the perfect window.</summary>
     public Harness OnBeat()
