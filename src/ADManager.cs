@@ -20,6 +20,7 @@ public class ADManager : MonoBehaviour
 	//여기에 각각의 게임의 광고 앱 키 입력
 	const string AndroidID = "YOUR_ANDROID_APP_KEY";
 	const string IosID = "YOUR_IOS_APP_KEY";
+	static string AppKey => Application.platform == RuntimePlatform.IPhonePlayer ? IosID : AndroidID;
 
 	[SerializeField]
 	GoogleAnalyticsV3 googleAnalytics;
@@ -35,10 +36,11 @@ public class ADManager : MonoBehaviour
 	}
 	BannerState bannerState = BannerState.HIDE;
 
-	string uniqueUserId = SystemInfo.deviceUniqueIdentifier;
+	string uniqueUserId;
 
 	private void Awake()
 	{
+		uniqueUserId = SystemInfo.deviceUniqueIdentifier;
 		if (Instance == null)
 		{
 			Instance = this;
@@ -68,11 +70,11 @@ public class ADManager : MonoBehaviour
 		IronSource.Agent.setUserId(SystemInfo.deviceUniqueIdentifier);
 		if (!IsNoAds())
 		{
-			IronSource.Agent.init(AndroidID, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.BANNER, IronSourceAdUnits.INTERSTITIAL);
+			IronSource.Agent.init(AppKey, IronSourceAdUnits.REWARDED_VIDEO, IronSourceAdUnits.BANNER, IronSourceAdUnits.INTERSTITIAL);
 		}
 		else
 		{
-			IronSource.Agent.init(AndroidID, IronSourceAdUnits.REWARDED_VIDEO);
+			IronSource.Agent.init(AppKey, IronSourceAdUnits.REWARDED_VIDEO);
 		}
 
 		IronSource.Agent.shouldTrackNetworkState(true);
@@ -242,7 +244,7 @@ public class ADManager : MonoBehaviour
 		else
 		{
 			IronSource.Agent.setUserId(SystemInfo.deviceUniqueIdentifier);
-			IronSource.Agent.init(AndroidID, IronSourceAdUnits.REWARDED_VIDEO);
+			IronSource.Agent.init(AppKey, IronSourceAdUnits.REWARDED_VIDEO);
 			IronSource.Agent.showRewardedVideo();
 		}
 	}
@@ -290,6 +292,7 @@ public class ADManager : MonoBehaviour
 	/************ 보상형 비디오 광고 핸들러 리스너 ************/
 	void RewardedVideoAdRewardedEvent(IronSourcePlacement placement)
 	{
+		onReward.Invoke();
 	}
 	/************ 배너 광고 핸들러 리스너 ************/
 	void BannerAdLoadedEvent()
@@ -318,7 +321,6 @@ public class ADManager : MonoBehaviour
 	void RewardedVideoAdClosedEvent()
 	{
 		BGMManager.Instance.masterVolume = 1;
-		onReward.Invoke();
 
 		tracker.triggerSeeAdsReward();
 	}
@@ -333,6 +335,7 @@ public class ADManager : MonoBehaviour
 	}
 	void RewardedVideoAdShowFailedEvent(IronSourceError error)
 	{
+		BGMManager.Instance.masterVolume = 1;
 		Debug.Log(error);
 	}
 
