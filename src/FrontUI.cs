@@ -49,6 +49,8 @@ public class FrontUI : MonoBehaviour
     {
         loadingGroup.gameObject.SetActive(true);
 
+        loadingGroup.DOKill();
+
         loadingGroup.alpha = 0f;
 
         // SetUpdate(true) lets the fade run while timeScale is 0. The action is called only once
@@ -76,9 +78,8 @@ public class FrontUI : MonoBehaviour
     {
         loadingGroup.DOKill();
 
-        // This fade-out does not use unscaled time, so with timeScale 0 it stalls and the overlay
-        // stays visible.
-        loadingGroup.DOFade(0f, 0.2f).OnComplete(() =>
+        // Unscaled time, like the fade-in, so the overlay also hides while timeScale is 0.
+        loadingGroup.DOFade(0f, 0.2f).SetUpdate(true).OnComplete(() =>
         {
             loadingGroup.gameObject.SetActive(false);
         });
@@ -99,7 +100,7 @@ public class FrontUI : MonoBehaviour
     {
         inappLoadingGroup.DOKill();
 
-        inappLoadingGroup.DOFade(0f, 0.2f).OnComplete(() =>
+        inappLoadingGroup.DOFade(0f, 0.2f).SetUpdate(true).OnComplete(() =>
         {
             inappLoadingGroup.gameObject.SetActive(false);
         });
