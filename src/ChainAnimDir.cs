@@ -31,7 +31,8 @@ public class ChainAnimDir : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        if (Input.GetKeyDown(KeyCode.A))
+        // A test key for development builds: it opens every chain, whether its level is unlocked or not.
+        if (Debug.isDebugBuild && Input.GetKeyDown(KeyCode.A))
         {
             OpenChain();
         }

@@ -35,9 +35,11 @@ public class UI_NormalSceneDirection : MonoBehaviour
         weaponImage.sprite = weaponData.weaponSprite;
 
         // The pulse runs only while the button is still enabled, so it does not restart once the
-        // reward has been taken.
+        // reward has been taken. The pulse of an earlier visit is stopped first.
         if (bonusADBtn.enabled)
         {
+            bonusADBtn.transform.DOKill();
+            bonusADBtn.transform.localScale = Vector3.one;
             bonusADBtn.transform.DOScale(new Vector3(1.03f, 1.03f, 1.03f), 0.3f).SetLoops(-1, LoopType.Yoyo);
         }
         WeaponSkillCheck(weaponData);
@@ -71,7 +73,7 @@ public class UI_NormalSceneDirection : MonoBehaviour
             {
                 bonusHeartTrans.DOLocalRotate(new Vector3(0, 0, 13), 0.15f).OnComplete(() =>
                 {
-                    bonusHeartTrans.DOLocalRotate(new Vector3(0, 0, 13), 0.15f).OnComplete(() =>
+                    bonusHeartTrans.DOLocalRotate(new Vector3(0, 0, -13), 0.15f).OnComplete(() =>
                     {
                         bonusHeartTrans.DOLocalRotate(new Vector3(0, 0, 0), 0.08f);
                     });
@@ -96,6 +98,7 @@ public class UI_NormalSceneDirection : MonoBehaviour
             case EWeapon.Sign:
             case EWeapon.Umbrella:
 
+                skillcontentObj.SetActive(true);
                 skillcontentText.text = wData.content;
                 break;
             default:

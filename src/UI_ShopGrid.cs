@@ -90,6 +90,9 @@ public class UI_ShopGrid : MonoBehaviour {
 
 	private void OnEnable() {
 		selectWeaponType = EWeapon.END;
+		// Nothing is selected yet, so neither Use nor the price stays from an earlier visit.
+		UseButtonOff();
+		InappButtonOff();
 		SetWeaponInfo(PlayerInfo.Instance.GetWeaponData(PlayerInfo.Instance.myData.selectedWeapon));
 		Debug.Log(selectWeaponType);
 		RefreshSlots();

@@ -59,7 +59,9 @@ public class MenuTests
         PlayerInfo.Instance.StageEasyClear(EEnemy.GOLEM, ERank.A);
         PlayerInfo.Instance.StageNormalWatchChain(EEnemy.GOLEM);
         PlayerInfo.Instance.StageNormalClear(EEnemy.GOLEM, ERank.B_M);
+        PlayerInfo.Instance.myData.selectedWeapon = EWeapon.GOLD_FIRE;
         h.Do("call UIMainManager.SelectGo", "call UIMainManager.NormalGo", "wait 0.5");
+        Assert.False(Shown("SkillContent"));
         GameObject Part(int slot, string field) => (GameObject)Field(Live<UI_StageSlot>(slot), field);
         Assert.Equal(("A", "B-"), (((Text)Field(Live<UI_StageSlot>(0), "easyRankText")).text, ((Text)Field(Live<UI_StageSlot>(0), "normalRankText")).text));
         Assert.True(Part(0, "hardLockObj").activeSelf && !Part(0, "hardButton").activeSelf);
@@ -73,10 +75,15 @@ public class MenuTests
         golem.Check();
         mushroom.Check();
         Assert.False(golem.isHardWatchChain || mushroom.isEasyWatchChain);
+        h.Do("key A", "wait 2");
+        Assert.True(Part(2, "easyLockObj").activeSelf && !Part(2, "easyButton").activeSelf);
         h.Do("call UIMainManager.NormalBack", "wait 1");
         Assert.True(Shown("Select") && !Shown("Loading"));
 
-        h.Do("call UIMainManager.NormalGo", "wait 0.5", "call UI_StageSlot#1.SelectEasy", "wait 4");
+        PlayerInfo.Instance.myData.selectedWeapon = EWeapon.Wood_Short;
+        h.Do("call UIMainManager.NormalGo", "wait 0.5");
+        Assert.True(Shown("SkillContent"));
+        h.Do("call UI_StageSlot#1.SelectEasy", "wait 4");
         Assert.Equal("GameScene", Engine.ActiveScene.name);
         Assert.IsType<MushroomController>(EnemyController.Instance);
         Assert.Equal("Black Rock Loop", BGMManager.Instance.AUDIOSOURCE.clip.name);
@@ -103,7 +110,9 @@ public class MenuTests
         h.Do("drag Weapon#18 540 1500");
         Assert.True(PlayerInfo.Instance.IsHaveWeapon(EWeapon.LEGENDARY));
         Assert.True(Shown("UseButton"));
-        h.Do("call UI_ShopGrid.Use", "wait 1").Restart();
+        h.Do("call UIMainManager.ShopBack", "wait 1", "call UIMainManager.ShopGo", "wait 1.5");
+        Assert.False(Shown("UseButton") || Shown("InappButton"));
+        h.Do("drag Weapon#18 540 1500", "call UI_ShopGrid.Use", "wait 1").Restart();
         Assert.Equal(EWeapon.LEGENDARY, PlayerInfo.Instance.myData.selectedWeapon);
         NoExceptions();
     }
