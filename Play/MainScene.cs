@@ -196,7 +196,6 @@ public static class MainScene
             "leftWeaponTrans", left.transform, "rightWeaponTrans", right.transform, "boxImage", box,
             "boxOpen", Sprite("box_open"), "boxClose", Sprite("box_close"),
             "soundOn", soundOn, "soundOff", soundOff, "musicOn", musicOn, "musicOff", musicOff);
-        optionButton.onClick.AddListener(direction.OptionOpen);
         OnClick(shop, direction.GoShop);
         OnClick(box.gameObject, direction.GoGacha);
         OnClick(soundOn, direction.SoundOn);

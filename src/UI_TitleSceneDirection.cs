@@ -58,17 +58,20 @@ public class UI_TitleSceneDirection : MonoBehaviour {
 	private GameObject musicOff;
 
 	/// <summary>
-	/// Stays true only until the first SoundOn. The sound state applied on enable therefore plays
-	/// no click, and later toggles do. It is never reset.
+	/// True from each enable that applies sound on until that SoundOn. The sound state applied on
+	/// enable therefore plays no click, and later toggles do.
 	/// </summary>
 	private bool soundFirst = true;
 
 	private void OnEnable() {
 		FrontUI.Instance.LoadingOff();
 		// -220 and padding 0 are the closed-panel values that OptionGridClose also targets, so the
-		// panel starts collapsed.
+		// panel starts collapsed, and the button opens it.
 		Vector2 vector = new Vector2(0f, -220f);
 		optionGrid.spacing = vector;
+		optionGrid.padding.bottom = 0;
+		optionButton.onClick.RemoveAllListeners();
+		optionButton.onClick.AddListener(new UnityEngine.Events.UnityAction(OptionOpen));
 		leftWeaponTrans.localRotation = Quaternion.Euler(0f, 180f, 0f);
 		rightWeaponTrans.localRotation = Quaternion.identity;
 		foreach (Image image in optionImages) {
@@ -77,6 +80,7 @@ public class UI_TitleSceneDirection : MonoBehaviour {
 		}
 		blackImage.gameObject.SetActive(false);
 		
+		soundFirst = PlayerInfo.Instance.myData.isSoundOn;
 		if (PlayerInfo.Instance.myData.isSoundOn) {
 			SoundOn();
 		} else {
@@ -103,6 +107,8 @@ public class UI_TitleSceneDirection : MonoBehaviour {
 	public void OptionOpen() {
 		AudioManager.Instance.PlaySFX("ui_setting");
 		blackImage.gameObject.SetActive(true);
+		// Stops a close fade still running, whose end would hide the dimmer.
+		blackImage.DOKill(false);
 		ShortcutExtensions46.DOColor(blackImage, new Color(0f, 0f, 0f, 0.7f), 0.2f);
 		foreach (Image image in optionImages) {
 			image.DOKill(false);
