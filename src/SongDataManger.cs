@@ -98,6 +98,12 @@ public class SongDataManager : MonoBehaviour
         newSong.songBPM = 65;
         newSong.songNoteSpeed = 1f;
         songInfoDic.Add("Vir US", newSong);
+
+        newSong = new SongInfo();
+        newSong.songName = "SyncBeat";
+        newSong.songBPM = 75;
+        newSong.songNoteSpeed = 1f;
+        songInfoDic.Add("SyncBeat", newSong);
     }
 
     /// <summary>

@@ -17,6 +17,8 @@ public class DataTests
             var song = SongDataManager.Instance.SelectSong(SongDataManager.Instance.GetSongDataKey(stage.songType));
             Assert.NotNull(Resources.Load<AudioClip>("Sound/BGM/" + song.songName));
         }
+        foreach (ESong type in Enum.GetValues<ESong>())
+            Assert.NotNull(Resources.Load<AudioClip>("Sound/BGM/" + SongDataManager.Instance.SelectSong(SongDataManager.Instance.GetSongDataKey(type)).songName));
     }
 
     [Fact]
