@@ -33,6 +33,12 @@ public class HeartGrid : MonoBehaviour {
                     // game is paused.
                     heartObj.transform.DOScale(1, 0.35f).SetUpdate(true).SetEase(Ease.OutBack);
                 }
+                else
+                {
+                    // A heart still shrinking from a lower count stops, and grows back whole.
+                    heartObj.transform.DOKill();
+                    heartObj.transform.DOScale(1, 0.35f).SetUpdate(true).SetEase(Ease.OutBack);
+                }
                 blankObj.SetActive(false);
             }
             else

@@ -20,9 +20,12 @@ public class BattleTests
         while (enemy.actionQueue.Peek().attackRange != EAttackRange.ATTACK_MIDDLE) h.Beat(Answer());
         h.Beat("Space");
         Assert.Equal(2, PlayerHealth.nowHealthPoint);
+        PlayerController.Instance.Heal(1);
+        h.Do("wait 0.5");
+        Assert.True(Shown("Heart3"));
         while (enemy.actionQueue.Peek().attackRange != EAttackRange.ATTACK_MIDDLE) h.Beat(Answer());
         h.Beat("DownArrow");
-        Assert.Equal(2, PlayerHealth.nowHealthPoint);
+        Assert.Equal(3, PlayerHealth.nowHealthPoint);
         NoExceptions();
     }
 
