@@ -5,9 +5,9 @@ using DG.Tweening;
 /// Death is one way. Once isDie is set, further hits are ignored, so dieAction fires at most once.
 /// </summary>
 public class Health : MonoBehaviour {
-    [SerializeField]
+    [field: SerializeField]
     public int maxHealthPoint { get; private set; }
-    [SerializeField]
+    [field: SerializeField]
     public int nowHealthPoint { get; private set; }
     public System.Action dieAction;
     [HideInInspector]
