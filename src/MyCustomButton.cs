@@ -21,6 +21,11 @@ public class MyCustomButton : MonoBehaviour, IPointerDownHandler, IPointerUpHand
         }
     }
 
+    private void OnEnable()
+    {
+        Reset();
+    }
+
     public void OnPointerDown(PointerEventData eventData)
     {
         if (pointerId != -99)

@@ -41,6 +41,7 @@ public class UI_TraningRedzone : MonoBehaviour
 
     void OnEnable()
     {
+        Instance = this;
         leftImage.gameObject.SetActive(false);
         rightImage.gameObject.SetActive(false);
         bottomImage.gameObject.SetActive(false);
@@ -58,6 +59,8 @@ public class UI_TraningRedzone : MonoBehaviour
     void Blink(Image img)
     {
         img.gameObject.SetActive(true);
+        // A blink still running on this side is stopped, so it cannot hide the new one.
+        img.DOKill();
         var a = new Color(1, 0, 0, 0.235f);
         var b = new Color(1, 0, 0, 0.117f);
         var c = new Color(1, 0, 0, 0);
