@@ -75,6 +75,8 @@ public class BeatBar : MonoBehaviour
         if (myImage.color.a <= 0)
             return;
 
+        // Stops the fade-in, which would otherwise show the marker again.
+        myImage.DOKill();
         myImage.color = new Color(1, 0.086f, 0.086f, 0);
     }
 }

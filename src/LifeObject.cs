@@ -20,7 +20,10 @@ public class LifeObject : MonoBehaviour {
             anim = GetComponentInChildren<Animator>();
 
         // 자신의 애니메이션의 현재 정보 할당
-        var currentBaseState = anim.GetCurrentAnimatorStateInfo(0);
+        if (anim)
+        {
+            var currentBaseState = anim.GetCurrentAnimatorStateInfo(0);
+        }
     }
 
     /// <summary>

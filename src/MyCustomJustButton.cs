@@ -58,7 +58,8 @@ public class MyCustomJustButton : MonoBehaviour, IPointerDownHandler, IPointerUp
     void Reset()
     {
         pointerId = -99;
-        myButtonImage.color = new Color(1, 1, 1, 0.3f);
+        if (myButtonImage)
+            myButtonImage.color = new Color(1, 1, 1, 0.3f);
     }
 
     public void OnPress()

@@ -204,7 +204,8 @@ public class UIGameManager : MonoBehaviour
         }
 
         // SoundOn is called the first time with soundFirst set, so the click sound is not played
-        // on load.
+        // on load. With sound off at load, the first press of the sound button clicks.
+        soundFirst = PlayerInfo.Instance.myData.isSoundOn;
         if (PlayerInfo.Instance.myData.isSoundOn)
         {
             SoundOn();
@@ -774,7 +775,7 @@ public class UIGameManager : MonoBehaviour
             soundOff.SetActive(true);
         }
         AudioManager.Instance.SFXStart();
-        // The first call, made from Awake, skips the click sound. Later button presses play it.
+        // The call made from Awake skips the click sound. Button presses play it.
         if (!soundFirst)
         {
             AudioManager.PlayButtonClick();
