@@ -80,9 +80,9 @@ public class EnemyController : MonoBehaviour
 		Instance = this;
 		enemy = GetComponent<LifeObject>();
 		health = GetComponent<Health>();
-		modelTrans = base.transform.Find("Model");
+		modelTrans = transform.Find("Model");
 		spriteRenderer = GetComponentsInChildren<SpriteRenderer>();
-		if ((bool)oriSpriteRenderer)
+		if (oriSpriteRenderer)
 		{
 			oriSpriteRenderer.enabled = false;
 		}
@@ -103,12 +103,12 @@ public class EnemyController : MonoBehaviour
 			freezeCount--;
 			if (freezeCount <= 0)
 			{
-				GameManager.Instance.freezeObj.SetActive(value: false);
+				GameManager.Instance.freezeObj.SetActive(false);
 			}
 		}
 		else
 		{
-			if (!base.gameObject.activeSelf || health.isDie)
+			if (!gameObject.activeSelf || health.isDie)
 			{
 				return;
 			}
@@ -141,7 +141,7 @@ public class EnemyController : MonoBehaviour
 	{
 		// Subscribes on every enable and never unsubscribes, so each re-enable adds another
 		// DieAction call.
-		health.dieAction = (Action)Delegate.Combine(health.dieAction, new Action(DieAction));
+		health.dieAction += DieAction;
 	}
 
 	public void StandUp()
@@ -150,7 +150,7 @@ public class EnemyController : MonoBehaviour
 
 	public void Hit(int damage, bool critical = false)
 	{
-		if ((UnityEngine.Object)health != null)
+		if (health != null)
 		{
 			if (health.isDie)
 			{
@@ -175,27 +175,26 @@ public class EnemyController : MonoBehaviour
 			}
 			if (spriteRenderer != null)
 			{
-				SpriteRenderer[] array = spriteRenderer;
-				foreach (SpriteRenderer spriteRenderer in array)
+				foreach (SpriteRenderer renderer in spriteRenderer)
 				{
 					// Skips the shatter sprite, so its tint tween is not started while it is
 					// hidden.
-					if ((UnityEngine.Object)oriSpriteRenderer != (UnityEngine.Object)null && (UnityEngine.Object)oriSpriteRenderer == (UnityEngine.Object)spriteRenderer)
+					if (oriSpriteRenderer != null && oriSpriteRenderer == renderer)
 					{
 						continue;
 					}
 					// Killing the running tween stops an earlier fade from overriding the new red
 					// flash on rapid hits.
-					spriteRenderer.DOKill();
-					spriteRenderer.color = Color.red;
-					spriteRenderer.DOColor(Color.white, 0.25f);
+					renderer.DOKill();
+					renderer.color = Color.red;
+					renderer.DOColor(Color.white, 0.25f);
 				}
 			}
 			// Practice mode plays the feedback but never lowers HP.
 			if (GameManager.Instance.gameMode != EGameMode.PRACTICE)
 			{
 				health.HitMe(damage);
-				if ((bool)UIGameManager.Instance)
+				if (UIGameManager.Instance)
 				{
 					UIGameManager.Instance.SetEnemyHp(health.nowHealthPoint, health.maxHealthPoint);
 				}
@@ -209,12 +208,12 @@ public class EnemyController : MonoBehaviour
 		}
 		if (critical)
 		{
-			if ((bool)UIGameManager.Instance)
+			if (UIGameManager.Instance)
 			{
 				UIGameManager.Instance.HitCriticalDamageCanvas(damage);
 			}
 		}
-		else if ((bool)UIGameManager.Instance)
+		else if (UIGameManager.Instance)
 		{
 			UIGameManager.Instance.HitDamageCanvas(damage);
 		}
@@ -229,18 +228,18 @@ public class EnemyController : MonoBehaviour
 		StartCoroutine(DieActionCorou());
 		// Saves the player's animation speed before slowing it, so Comback can lerp back to it.
 		prevPlayerAnimSpeed = PlayerController.Instance.ANIMSPEED;
-		PlayerController.Instance.SetAnimSpeed(0.3f);
-		BGMManager.Instance.AUDIOSOURCE.pitch = 0.3f;
-		// The 0.3 slow-motion factor is also applied to the player animation and the BGM pitch so
-		// they stay in step. dieTimeScale holds the same value.
-		Time.timeScale = 0.3f;
+		PlayerController.Instance.SetAnimSpeed(dieTimeScale);
+		BGMManager.Instance.AUDIOSOURCE.pitch = dieTimeScale;
+		// The slow-motion factor is also applied to the player animation and the BGM pitch so
+		// they stay in step.
+		Time.timeScale = dieTimeScale;
 		// In infinity mode the run goes on: time comes back and the next stage's enemy spawns.
 		if (GameManager.Instance.gameMode == EGameMode.INFINTY)
 		{
 			DieAction2();
 			EnemySpawnManager.Instance.InfinityModeEnemyDie();
 		}
-		else if ((bool)UIGameManager.Instance)
+		else if (UIGameManager.Instance)
 		{
 			UIGameManager.Instance.GameOver();
 		}
@@ -254,7 +253,7 @@ public class EnemyController : MonoBehaviour
 		Rigidbody2D rb = GetComponentInChildren<Rigidbody2D>();
 		// The body must be dynamic before it is shattered, so the fragments fall under physics.
 		rb.isKinematic = false;
-		if ((bool)oriSpriteRenderer)
+		if (oriSpriteRenderer)
 		{
 			// The sprite hidden in Awake is shown only now, at the moment it is cut.
 			oriSpriteRenderer.enabled = true;
@@ -285,11 +284,11 @@ public class EnemyController : MonoBehaviour
 			// it to the end values.
 			totalTime += Time.deltaTime;
 			float ratio = totalTime / duration;
-			float num = Mathf.Lerp(0.3f, 1f, ratio);
-			BGMManager.Instance.AUDIOSOURCE.pitch = num;
-			Time.timeScale = num;
-			float f = Mathf.Lerp(0.3f, prevPlayerAnimSpeed, ratio);
-			PlayerController.Instance.SetAnimSpeed(f);
+			float scale = Mathf.Lerp(dieTimeScale, 1f, ratio);
+			BGMManager.Instance.AUDIOSOURCE.pitch = scale;
+			Time.timeScale = scale;
+			float animSpeed = Mathf.Lerp(dieTimeScale, prevPlayerAnimSpeed, ratio);
+			PlayerController.Instance.SetAnimSpeed(animSpeed);
 			if (totalTime >= duration)
 			{
 				break;
@@ -298,7 +297,7 @@ public class EnemyController : MonoBehaviour
 		}
 		// Runs only after the full ramp, so time scale and pitch end near 1 before the object is
 		// disabled.
-		base.gameObject.SetActive(value: false);
+		gameObject.SetActive(false);
 	}
 
 	public void IdleState()
@@ -445,9 +444,9 @@ public class EnemyController : MonoBehaviour
 	{
 		enemy.SetTrigger("LeftReady");
 		enemy.SetState(EState.LEFT);
-		if ((bool)leftReadyEffect)
+		if (leftReadyEffect)
 		{
-			leftReadyEffect.SetActive(value: true);
+			leftReadyEffect.SetActive(true);
 		}
 		// The red warning zones appear only in a tutorial or on easy stages. Note this checks
 		// PlayerInfo's level, not enemyLevel.
@@ -465,9 +464,9 @@ public class EnemyController : MonoBehaviour
 	{
 		enemy.SetTrigger("LeftAttack");
 		enemy.SetState(EState.IDLEREADY);
-		if ((bool)leftAttackEffect)
+		if (leftAttackEffect)
 		{
-			leftAttackEffect.SetActive(value: true);
+			leftAttackEffect.SetActive(true);
 		}
 	}
 
@@ -475,9 +474,9 @@ public class EnemyController : MonoBehaviour
 	{
 		enemy.SetTrigger("RightReady");
 		enemy.SetState(EState.RIGHT);
-		if ((bool)rightReadyEffect)
+		if (rightReadyEffect)
 		{
-			rightReadyEffect.SetActive(value: true);
+			rightReadyEffect.SetActive(true);
 		}
 		if (UITutorialManager.Instance != null)
 		{
@@ -522,9 +521,9 @@ public class EnemyController : MonoBehaviour
 	{
 		enemy.SetTrigger("RightAttack");
 		enemy.SetState(EState.IDLEREADY);
-		if ((bool)rightAttackEffect)
+		if (rightAttackEffect)
 		{
-			rightAttackEffect.SetActive(value: true);
+			rightAttackEffect.SetActive(true);
 		}
 	}
 
@@ -532,10 +531,9 @@ public class EnemyController : MonoBehaviour
 	{
 		enemy.SetTrigger("MidReady");
 		enemy.SetState(EState.DOWN);
-		GameObject[] array = downReadyEffect;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject effect in downReadyEffect)
 		{
-			gameObject.SetActive(value: true);
+			effect.SetActive(true);
 		}
 		if (UITutorialManager.Instance != null)
 		{
@@ -551,10 +549,9 @@ public class EnemyController : MonoBehaviour
 	{
 		enemy.SetTrigger("MidAttack");
 		enemy.SetState(EState.IDLEREADY);
-		GameObject[] array = downAttackEffect;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject effect in downAttackEffect)
 		{
-			gameObject.SetActive(value: true);
+			effect.SetActive(true);
 		}
 	}
 
@@ -572,17 +569,16 @@ public class EnemyController : MonoBehaviour
 		// Scales HP by level through the enum's integer value. InverseLerp maps 1..3 to 0..1 and
 		// clamps, so the multiplier runs from 1x to 2x. For example, with max HP 100, a value of 2
 		// gives 1.5x, which is 150.
-		float t = (float)(int)enemyLevel;
-		float num = 1f + Mathf.InverseLerp(1f, 3f, t);
+		float multiplier = 1f + Mathf.InverseLerp(1f, 3f, (int)enemyLevel);
 		// Reads maxHealthPoint before SetHp, so calling SetLevel twice compounds the multiplier.
-		SetHp((int)((float)health.maxHealthPoint * num));
+		SetHp((int)(health.maxHealthPoint * multiplier));
 		return this;
 	}
 
 	public EnemyController SetHp(int hp)
 	{
 		health.SetHp(hp);
-		if ((bool)UIGameManager.Instance)
+		if (UIGameManager.Instance)
 		{
 			UIGameManager.Instance.SetEnemyHp(health.nowHealthPoint, health.maxHealthPoint);
 		}
@@ -591,7 +587,7 @@ public class EnemyController : MonoBehaviour
 
 	public void Freeze(int count)
 	{
-		GameManager.Instance.freezeObj.SetActive(value: true);
+		GameManager.Instance.freezeObj.SetActive(true);
 		// Freezes stack: freezing for 2 beats while 3 remain leaves 5. The attack range is cleared
 		// so a pending attack zone does not stay live during the freeze.
 		freezeCount += count;
