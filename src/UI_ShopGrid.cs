@@ -61,28 +61,26 @@ public class UI_ShopGrid : MonoBehaviour {
 		Instance = this;
 		// EWeapon.END marks "no weapon selected".
 		selectWeaponType = EWeapon.END;
-		// One slot per EWeapon value from 0 to 18. This assumes those 19 values exist in order,
-		// and the last one gets the centre slot.
-		for (int i = 0; i < 19; i++) {
-			GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(slotSrcObj, base.transform);
-			UI_ShopWeaponSlot component = gameObject.GetComponent<UI_ShopWeaponSlot>();
-			component.transform.localScale = Vector3.one;
-			component.transform.localRotation = Quaternion.Euler(0f, 0f, 180f);
-			component.SetWeapon((EWeapon)i);
-			weaponList.Add(component);
-			if (i == 18) {
-				component.SetCenter();
+		// One slot per EWeapon value before END, and the last one, LEGENDARY, gets the centre
+		// slot.
+		for (int i = 0; i < (int)EWeapon.END; i++) {
+			UI_ShopWeaponSlot slot = Instantiate(slotSrcObj, transform).GetComponent<UI_ShopWeaponSlot>();
+			slot.transform.localScale = Vector3.one;
+			slot.transform.localRotation = Quaternion.Euler(0f, 0f, 180f);
+			slot.SetWeapon((EWeapon)i);
+			weaponList.Add(slot);
+			if ((EWeapon)i == EWeapon.LEGENDARY) {
+				slot.SetCenter();
 			}
 		}
 		blankTrans.SetAsLastSibling();
 		// Leaves three siblings after blankTrans.
 		blankTrans.SetSiblingIndex(blankTrans.GetSiblingIndex() - 3);
-		Transform[] array = blankLasts;
-		foreach (Transform transform in array) {
+		foreach (Transform blank in blankLasts) {
 			// Each entry lands just before the final child, so the entries keep their array order
 			// ahead of it.
-			transform.SetAsLastSibling();
-			transform.SetSiblingIndex(transform.GetSiblingIndex() - 1);
+			blank.SetAsLastSibling();
+			blank.SetSiblingIndex(blank.GetSiblingIndex() - 1);
 		}
 		InappButtonOff();
 		UseButtonOff();
@@ -99,19 +97,17 @@ public class UI_ShopGrid : MonoBehaviour {
 	}
 
 	public void RefreshSlots() {
-		EWeapon item = EWeapon.DARK;
-		EWeapon item2 = EWeapon.LIGHT;
 		// Owning both DARK and LIGHT grants LEGENDARY. This runs before the slots re-check, so
 		// they show it at once.
-		if (PlayerInfo.Instance.IsHaveWeapon(item) && PlayerInfo.Instance.IsHaveWeapon(item2)) {
-			Debug.Log(PlayerInfo.Instance.IsHaveWeapon(item));
-			Debug.Log(PlayerInfo.Instance.IsHaveWeapon(item2));
+		if (PlayerInfo.Instance.IsHaveWeapon(EWeapon.DARK) && PlayerInfo.Instance.IsHaveWeapon(EWeapon.LIGHT)) {
+			Debug.Log(PlayerInfo.Instance.IsHaveWeapon(EWeapon.DARK));
+			Debug.Log(PlayerInfo.Instance.IsHaveWeapon(EWeapon.LIGHT));
 			if (!PlayerInfo.Instance.IsHaveWeapon(EWeapon.LEGENDARY)) {
 				PlayerInfo.Instance.BuyWeapon(EWeapon.LEGENDARY);
 			}
 		}
-		foreach (UI_ShopWeaponSlot uI_ShopWeaponSlot in weaponList) {
-			uI_ShopWeaponSlot.Check();
+		foreach (UI_ShopWeaponSlot slot in weaponList) {
+			slot.Check();
 		}
 	}
 
