@@ -67,15 +67,14 @@ public class UI_TitleSceneDirection : MonoBehaviour {
 		FrontUI.Instance.LoadingOff();
 		// -220 and padding 0 are the closed-panel values that OptionGridClose also targets, so the
 		// panel starts collapsed, and the button opens it.
-		Vector2 vector = new Vector2(0f, -220f);
-		optionGrid.spacing = vector;
+		optionGrid.spacing = new Vector2(0f, -220f);
 		optionGrid.padding.bottom = 0;
 		optionButton.onClick.RemoveAllListeners();
-		optionButton.onClick.AddListener(new UnityEngine.Events.UnityAction(OptionOpen));
+		optionButton.onClick.AddListener(OptionOpen);
 		leftWeaponTrans.localRotation = Quaternion.Euler(0f, 180f, 0f);
 		rightWeaponTrans.localRotation = Quaternion.identity;
 		foreach (Image image in optionImages) {
-			image.DOKill(false);
+			image.DOKill();
 			image.color = new Color(1f, 1f, 1f, 0f);
 		}
 		blackImage.gameObject.SetActive(false);
@@ -108,11 +107,11 @@ public class UI_TitleSceneDirection : MonoBehaviour {
 		AudioManager.Instance.PlaySFX("ui_setting");
 		blackImage.gameObject.SetActive(true);
 		// Stops a close fade still running, whose end would hide the dimmer.
-		blackImage.DOKill(false);
-		ShortcutExtensions46.DOColor(blackImage, new Color(0f, 0f, 0f, 0.7f), 0.2f);
+		blackImage.DOKill();
+		blackImage.DOColor(new Color(0f, 0f, 0f, 0.7f), 0.2f);
 		foreach (Image image in optionImages) {
-			image.DOKill(false);
-			ShortcutExtensions46.DOColor(image, Color.white, 0.2f);
+			image.DOKill();
+			image.DOColor(Color.white, 0.2f);
 		}
 		// Coroutines started by name can only be stopped by name. Stopping the close first keeps
 		// both from writing spacing and padding in the same frame.
@@ -120,9 +119,9 @@ public class UI_TitleSceneDirection : MonoBehaviour {
 		StartCoroutine("OptionGridOpen");
 		// From now on the same button closes the panel.
 		optionButton.onClick.RemoveAllListeners();
-		optionButton.onClick.AddListener(new UnityEngine.Events.UnityAction(OptionClose));
-		wheelBigTrans.DOKill(false);
-		wheelSmallTrans.DOKill(false);
+		optionButton.onClick.AddListener(OptionClose);
+		wheelBigTrans.DOKill();
+		wheelSmallTrans.DOKill();
 		wheelBigTrans.DOLocalRotate(new Vector3(0f, 0f, -90f), 0.4f, RotateMode.FastBeyond360);
 		wheelSmallTrans.DOLocalRotate(new Vector3(0f, 0f, 90f), 0.4f, RotateMode.FastBeyond360);
 	}
@@ -136,7 +135,7 @@ public class UI_TitleSceneDirection : MonoBehaviour {
 		float targetSpacing = 10f;
 		float totalTime = 0f;
 		float duration = 0.3f;
-		for (;;) {
+		while (true) {
 			totalTime += Time.deltaTime;
 			// The loop ends only when the curve returns at least 1, so outQuad must reach 1 at
 			// time 1 and stay there. For example, at 0.15s the ratio is outQuad(0.5).
@@ -144,32 +143,31 @@ public class UI_TitleSceneDirection : MonoBehaviour {
 			Vector2 newSpacing = new Vector2(0f, Mathf.Lerp(startSpacing, targetSpacing, ratio));
 			optionGrid.spacing = newSpacing;
 			// The cast truncates, so the padding moves in whole pixels.
-			int newBottom = (int)Mathf.Lerp((float)startBottom, (float)targetBottom, ratio);
+			int newBottom = (int)Mathf.Lerp(startBottom, targetBottom, ratio);
 			optionGrid.padding.bottom = newBottom;
 			if (ratio >= 1f) {
 				break;
 			}
 			yield return null;
 		}
-		yield break;
 	}
 
 	public void OptionClose() {
 		AudioManager.Instance.PlaySFX("ui_setting");
 		foreach (Image image in optionImages) {
-			image.DOKill(false);
-			ShortcutExtensions46.DOColor(image, new Color(1f, 1f, 1f, 0f), 0.2f);
+			image.DOKill();
+			image.DOColor(new Color(1f, 1f, 1f, 0f), 0.2f);
 		}
 		StartCoroutine("OptionGridClose");
 		StopCoroutine("OptionGridOpen");
 		// The dimmer is deactivated only after its fade-out completes.
-		ShortcutExtensions46.DOColor(blackImage, new Color(0f, 0f, 0f, 0f), 0.2f).OnComplete(delegate() {
+		blackImage.DOColor(new Color(0f, 0f, 0f, 0f), 0.2f).OnComplete(delegate() {
 			blackImage.gameObject.SetActive(false);
 		});
 		optionButton.onClick.RemoveAllListeners();
-		optionButton.onClick.AddListener(new UnityEngine.Events.UnityAction(OptionOpen));
-		wheelBigTrans.DOKill(false);
-		wheelSmallTrans.DOKill(false);
+		optionButton.onClick.AddListener(OptionOpen);
+		wheelBigTrans.DOKill();
+		wheelSmallTrans.DOKill();
 		wheelBigTrans.DOLocalRotate(new Vector3(0f, 0f, 0f), 0.4f, RotateMode.Fast);
 		wheelSmallTrans.DOLocalRotate(new Vector3(0f, 0f, 0f), 0.4f, RotateMode.Fast);
 	}
@@ -181,19 +179,18 @@ public class UI_TitleSceneDirection : MonoBehaviour {
 		float targetSpacing = -220f;
 		float totalTime = 0f;
 		float duration = 0.3f;
-		for (;;) {
+		while (true) {
 			totalTime += Time.deltaTime;
 			float ratio = MyAnimationCurve.Instance.outQuad.Evaluate(totalTime / duration);
 			Vector2 newSpacing = new Vector2(0f, Mathf.Lerp(startSpacing, targetSpacing, ratio));
 			optionGrid.spacing = newSpacing;
-			int newBottom = (int)Mathf.Lerp((float)startBottom, (float)targetBottom, ratio);
+			int newBottom = (int)Mathf.Lerp(startBottom, targetBottom, ratio);
 			optionGrid.padding.bottom = newBottom;
 			if (ratio >= 1f) {
 				break;
 			}
 			yield return null;
 		}
-		yield break;
 	}
 
 	public void SoundOn() {
@@ -274,7 +271,6 @@ public class UI_TitleSceneDirection : MonoBehaviour {
 		// 0.3s matches the end of the first swing, so the sound lands on the downswing.
 		yield return new WaitForSeconds(0.3f);
 		AudioManager.Instance.PlaySFX("ui_select_sword_unique");
-		yield break;
 	}
 
 	public void GoGacha() {
@@ -288,7 +284,6 @@ public class UI_TitleSceneDirection : MonoBehaviour {
 	private IEnumerator GoGachaCorou() {
 		yield return new WaitForSeconds(0.4f);
 		UIMainManager.Instance.GachaGo();
-		yield break;
 	}
 
 	public void OpenYT() {
