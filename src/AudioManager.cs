@@ -25,14 +25,14 @@ public class AudioManager : MonoBehaviour
             // returns; the child names here must match the Find calls in Awake.
             if (sInstance == null)
             {
-                GameObject audioManangerObj     = new GameObject("_AudioMananger");
+                GameObject audioManagerObj     = new GameObject("_AudioMananger");
                 GameObject sfxSourceObject      = new GameObject("_SFXSource");
                 GameObject sfxSourceObject2     = new GameObject("_SFXSource2");
                 GameObject bgmSourceObject      = new GameObject("_BGMSource");
 
-                sfxSourceObject.transform.SetParent(audioManangerObj.transform);
-                sfxSourceObject2.transform.SetParent(audioManangerObj.transform);
-                bgmSourceObject.transform.SetParent(audioManangerObj.transform);
+                sfxSourceObject.transform.SetParent(audioManagerObj.transform);
+                sfxSourceObject2.transform.SetParent(audioManagerObj.transform);
+                bgmSourceObject.transform.SetParent(audioManagerObj.transform);
 
                 AudioSource sfxAudioSource  = sfxSourceObject.AddComponent<AudioSource>();
                 AudioSource sfxAudioSource2 = sfxSourceObject2.AddComponent<AudioSource>();
@@ -43,7 +43,7 @@ public class AudioManager : MonoBehaviour
                 bgmAudioSource.playOnAwake  = false;
                 bgmAudioSource.loop         = true;
 
-                audioManangerObj.AddComponent<AudioManager>();
+                audioManagerObj.AddComponent<AudioManager>();
             }
             return sInstance;
         }

@@ -115,7 +115,7 @@ public class BallBlueController : EnemyController
     /// Sets an absolute local position rather than an offset, so repeated calls leave the model at
     /// the same spot.
     /// </summary>
-    protected override void SpriteBeforeCuttiong()
+    protected override void SpriteBeforeCutting()
     {
         modelTrans.localPosition = new UnityEngine.Vector3(0, 3.23f, 0);
     }

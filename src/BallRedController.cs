@@ -114,7 +114,7 @@ public class BallRedController : EnemyController
     /// <summary>
     /// Absolute local position, so calling it twice gives the same result.
     /// </summary>
-    protected override void SpriteBeforeCuttiong()
+    protected override void SpriteBeforeCutting()
     {
         modelTrans.localPosition = new UnityEngine.Vector3(0, 3.23f, 0);
     }

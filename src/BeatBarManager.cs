@@ -64,7 +64,7 @@ public class BeatBarManager : MonoBehaviour
 
     private bool pressedButton;
 
-    private bool isTempTutoButton;
+    private bool isTutorialPromptShown;
 
     private bool isSyncMode = false;
 
@@ -341,7 +341,7 @@ public class BeatBarManager : MonoBehaviour
 
         // Removal point a little past the centre: on a 1080-wide canvas this is -51.84 units. Taps
         // still count until then.
-        float pangung = -0.048f * rootRectTransform.sizeDelta.x;
+        float removalPoint = -0.048f * rootRectTransform.sizeDelta.x;
 
         while (true)
         {
@@ -354,14 +354,14 @@ public class BeatBarManager : MonoBehaviour
             BeatBar bar = beatBarList[0];
 
             // Tutorial prompts are shown once per beat when the bar enters the perfect window;
-            // isTempTutoButton is reset when the pair is removed.
+            // isTutorialPromptShown is reset when the pair is removed.
             if (UITutorialManager.Instance != null)
             {
-                if (isTempTutoButton == false)
+                if (isTutorialPromptShown == false)
                 {
                     if (bar.rectTransform.anchoredPosition3D.x < realPerfect)
                     {
-                        isTempTutoButton = true;
+                        isTutorialPromptShown = true;
 
                         if (EnemyController.Instance)
                         {
@@ -410,7 +410,7 @@ public class BeatBarManager : MonoBehaviour
                 BarDisappearAtFirst();
             }
 
-            if (bar.rectTransform.anchoredPosition3D.x <= pangung)
+            if (bar.rectTransform.anchoredPosition3D.x <= removalPoint)
             {
                 // In sync calibration no grading, misses or combat take place; bars are only
                 // removed.
@@ -487,7 +487,7 @@ public class BeatBarManager : MonoBehaviour
 
                 BarRemoveAtFirst();
 
-                isTempTutoButton = false;
+                isTutorialPromptShown = false;
             }
 
             yield return null;

@@ -226,7 +226,7 @@ public class EnemyController : MonoBehaviour
 		enemy.SetState(EState.IDLE);
 		nowAttackRange = EAttackRange.NONE;
 		StartCoroutine(DieActionCorou());
-		// Saves the player's animation speed before slowing it, so Comback can lerp back to it.
+		// Saves the player's animation speed before slowing it, so ComeBack can lerp back to it.
 		prevPlayerAnimSpeed = PlayerController.Instance.ANIMSPEED;
 		PlayerController.Instance.SetAnimSpeed(dieTimeScale);
 		BGMManager.Instance.AUDIOSOURCE.pitch = dieTimeScale;
@@ -259,21 +259,21 @@ public class EnemyController : MonoBehaviour
 			oriSpriteRenderer.enabled = true;
 		}
 		AudioManager.Instance.PlaySFX("enemy_cutting");
-		SpriteBeforeCuttiong();
+		SpriteBeforeCutting();
 		SpriteSlicer2D.ShatterSprite(rb.gameObject, 2f);
 		GameManager.Instance.ShakeCamera(4f, 0.8f);
 	}
 
-	protected virtual void SpriteBeforeCuttiong()
+	protected virtual void SpriteBeforeCutting()
 	{
 	}
 
 	private void DieAction2()
 	{
-		StartCoroutine(Comback());
+		StartCoroutine(ComeBack());
 	}
 
-	private IEnumerator Comback()
+	private IEnumerator ComeBack()
 	{
 		float totalTime = 0f;
 		float duration = 0.8f;

@@ -113,12 +113,12 @@ public class EnemySpawnManager : MonoBehaviour
 
             Debug.Log("EnemySpawn: " + spawnEnemyObj);
 
-            Transform spawnTarnsfrom = spawnEnemyObj.transform;
+            Transform spawnTransform = spawnEnemyObj.transform;
 
-            spawnTarnsfrom.localScale = Vector3.one;
+            spawnTransform.localScale = Vector3.one;
             // The spawn position, scale and rotation are fixed whatever the prefab holds.
-            spawnTarnsfrom.position = new Vector3(0, -3, 0);
-            spawnTarnsfrom.rotation = Quaternion.identity;
+            spawnTransform.position = new Vector3(0, -3, 0);
+            spawnTransform.rotation = Quaternion.identity;
 
             EnemyController enemyController = spawnEnemyObj.GetComponent<EnemyController>();
             // HP and level are set only when the prefab's root has an EnemyController.

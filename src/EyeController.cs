@@ -114,7 +114,7 @@ public class EyeController : EnemyController
         UIGameManager.Instance.arrowGrid.AddArrowLeft(EAttackRange.ATTACK_MIDDLE);
     }
 
-    protected override void SpriteBeforeCuttiong()
+    protected override void SpriteBeforeCutting()
     {
         modelTrans.localPosition = new Vector3(0f, 3.23f, 0f);
     }

@@ -142,7 +142,7 @@ public class FrontUI : MonoBehaviour
         }
     }
 
-    private IEnumerator NomalGo()
+    private IEnumerator NormalGo()
     {
         yield return null;
 

@@ -50,13 +50,13 @@ public class HeartGrid : MonoBehaviour {
                     // already inactive is left as it is.
                     heartObj.transform.DOScale(0, 0.35f).SetUpdate(true).SetEase(Ease.InBack).OnComplete(() =>
                     {
-                        Temp(heartObj, blankObj);
+                        ShowBlank(heartObj, blankObj);
                     });
                 }
             }
         }
     }
-    void Temp(GameObject heartObj, GameObject blankObj)
+    void ShowBlank(GameObject heartObj, GameObject blankObj)
     {
         heartObj.SetActive(false);
         blankObj.SetActive(true);

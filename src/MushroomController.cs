@@ -128,7 +128,7 @@ public class MushroomController : EnemyController
         UIGameManager.Instance.arrowGrid.AddArrowLeft(EAttackRange.ATTACK_MIDDLE);
     }
 
-    protected override void SpriteBeforeCuttiong()
+    protected override void SpriteBeforeCutting()
     {
         // This is a fixed model offset. It matches the value used by SlimeController.
         modelTrans.localPosition = new Vector3(0, 3.23f, 0);

@@ -33,10 +33,10 @@ public class ObjectPoolManager : MonoBehaviour
         {
             sInstance = this;
             objectPoolTable = new Dictionary<string, EZObjectPool>();
-            EZObjectPool[] tmp = GetComponentsInChildren<EZObjectPool>();
-            for (int i = 0; i < tmp.Length; i++)
+            EZObjectPool[] pools = GetComponentsInChildren<EZObjectPool>();
+            for (int i = 0; i < pools.Length; i++)
             {
-                objectPoolTable.Add(tmp[i].PoolName, tmp[i]);
+                objectPoolTable.Add(pools[i].PoolName, pools[i]);
             }
 
             DontDestroyOnLoad(gameObject);
@@ -49,9 +49,9 @@ public class ObjectPoolManager : MonoBehaviour
     }
     public void AllDisable()
     {
-        foreach (var tmp in objectPoolTable)
+        foreach (var pool in objectPoolTable)
         {
-            tmp.Value.AllInActive();
+            pool.Value.AllInActive();
         }
     }
 }

@@ -7,10 +7,10 @@ public class PartternArrowGrid : MonoBehaviour
     [SerializeField] GameObject arrowMidPrefabs;
     List<GameObject> arrowList = new List<GameObject>();
 
-    public void AddArrowLeft(EAttackRange ar)
+    public void AddArrowLeft(EAttackRange attackRange)
     {
         GameObject originPrefabs = null;
-        if (ar == EAttackRange.ATTACK_MIDDLE)
+        if (attackRange == EAttackRange.ATTACK_MIDDLE)
         {
             originPrefabs = arrowMidPrefabs;
         }
@@ -23,7 +23,7 @@ public class PartternArrowGrid : MonoBehaviour
 
         Transform arrowTrans = arrow.transform;
 
-        switch (ar)
+        switch (attackRange)
         {
             case EAttackRange.ATTACK_LEFT:
                 break;

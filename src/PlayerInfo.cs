@@ -24,7 +24,7 @@ public class PlayerInfo : MonoBehaviour
     public EStageLevel STAGELEVEL { get; set; }
     public StageSlotData SelectStageData { get; set; }
 
-    private const string Weapon = "Weapon_";
+    private const string weaponKey = "Weapon_";
 
     public bool isBonusHeart = false;
 
@@ -49,7 +49,7 @@ public class PlayerInfo : MonoBehaviour
     private const string stageNormal = "{0}_Normal";
     private const string stageHard = "{0}_Hard";
     private const string rankKey = "{0}_Rank";
-    private const string recivedReward = "{0}_RewardRecive";
+    private const string receivedReward = "{0}_RewardRecive";
     private const string stageFirstClear = "{0}_ShowUnLock";
     #endregion
 
@@ -107,14 +107,14 @@ public class PlayerInfo : MonoBehaviour
 
     public bool IsHaveWeapon(EWeapon weaponType)
     {
-        bool isHave = ObscuredPrefs.GetBool(Weapon + weaponType, false);
+        bool isHave = ObscuredPrefs.GetBool(weaponKey + weaponType, false);
 
         return isHave;
     }
 
     public void BuyWeapon(EWeapon weaponType)
     {
-        ObscuredPrefs.SetBool(Weapon + weaponType, true);
+        ObscuredPrefs.SetBool(weaponKey + weaponType, true);
     }
 
     public WeaponData GetWeaponData(EWeapon weaponType)
@@ -224,7 +224,7 @@ public class PlayerInfo : MonoBehaviour
         stage.isNormalWatchChain = ObscuredPrefs.GetBool(stageNormalFirstClearKey + "枷锁");
         stage.isHardWatchChain = ObscuredPrefs.GetBool(stageHardFirstClearKey + "枷锁");
 
-        stage.isReceivedReward = ObscuredPrefs.GetBool(String.Format(recivedReward, (int)stage.enemyType));
+        stage.isReceivedReward = ObscuredPrefs.GetBool(String.Format(receivedReward, (int)stage.enemyType));
 
         if (stage.isEasyClear)
         {
@@ -247,7 +247,7 @@ public class PlayerInfo : MonoBehaviour
     {
         stage.isReceivedReward = true;
 
-        ObscuredPrefs.SetBool(String.Format(recivedReward, (int)stage.enemyType), stage.isReceivedReward);
+        ObscuredPrefs.SetBool(String.Format(receivedReward, (int)stage.enemyType), stage.isReceivedReward);
 
         return stage.isReceivedReward;
     }
@@ -524,9 +524,9 @@ public class PlayerInfo : MonoBehaviour
         myData.isMusicOn = false;
         SaveData();
     }
-    public void AddCoin(int i)
+    public void AddCoin(int amount)
     {
-        myData.coin += i;
+        myData.coin += amount;
         SaveData();
 
         StopCoroutine("CoinCoroutine");

@@ -130,7 +130,7 @@ public class SlimeController : EnemyController
         UIGameManager.Instance.arrowGrid.AddArrowLeft(EAttackRange.ATTACK_MIDDLE);
     }
 
-    protected override void SpriteBeforeCuttiong()
+    protected override void SpriteBeforeCutting()
     {
         // This uses the same fixed model offset as MushroomController.
         modelTrans.localPosition = new Vector3(0, 3.23f, 0);

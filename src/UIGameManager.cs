@@ -162,7 +162,7 @@ public class UIGameManager : MonoBehaviour
     private Transform rankImagePlusTrans;
     [SerializeField]
     private Transform rankImageMinusTrans;
-    private Transform plusminusTransTemp;
+    private Transform plusMinusTrans;
 
     private bool isWatchedOneMore;
     private bool isUsedOneMore;
@@ -240,8 +240,8 @@ public class UIGameManager : MonoBehaviour
         messageTrans.anchoredPosition3D = new Vector3(UnityEngine.Random.Range(400, 800),
             UnityEngine.Random.Range(800, 1400), 0f);
 
-        UI_Message messageRanComp = gObj.GetComponent<UI_Message>();
-        messageRanComp.SetText(message);
+        UI_Message uiMessage = gObj.GetComponent<UI_Message>();
+        uiMessage.SetText(message);
     }
     public void AddGold()
     {
@@ -282,22 +282,22 @@ public class UIGameManager : MonoBehaviour
     /// <summary>
     /// 게임 매니저에서 카운트를 받아서 콤보 텍스트 셋팅
     /// </summary>
-    /// <param name="num"></param>
-    public void SetComboText(int num)
+    /// <param name="combo"></param>
+    public void SetComboText(int combo)
     {
         // The current label text must parse as an integer, or int.Parse throws. Unchanged values
         // are skipped so the pop animation does not replay.
-        if (int.Parse(comboNumText.text) == num)
+        if (int.Parse(comboNumText.text) == combo)
             return;
 
-        comboNumText.text = num.ToString();
+        comboNumText.text = combo.ToString();
         comboNumTrans.DOKill();
         // The number pops to 1.5 times its size, holds for 0.3 seconds, then shrinks back over 0.2
         // seconds.
         comboNumTrans.localScale = new Vector3(1.5f, 1.5f, 1.5f);
         comboNumTrans.DOScale(1f, 0.2f).SetDelay(0.3f);
 
-        if (num == 0)
+        if (combo == 0)
         {
             // A combo of 0 fades the counter out after half a second, and any later hit makes it
             // fully visible again at once.
@@ -612,11 +612,11 @@ public class UIGameManager : MonoBehaviour
             // It stays null when neither badge is shown.
             if (minusObj.activeSelf)
             {
-                plusminusTransTemp = minusObj.transform;
+                plusMinusTrans = minusObj.transform;
             }
             else if (plusObj.activeSelf)
             {
-                plusminusTransTemp = plusObj.transform;
+                plusMinusTrans = plusObj.transform;
             }
 
             rankImage.SetNativeSize();
@@ -706,8 +706,8 @@ public class UIGameManager : MonoBehaviour
         yield return new WaitForSecondsRealtime(3.4f);
         scoreObj.SetActive(true);
         rankImageTrans.localScale = Vector3.zero;
-        if (plusminusTransTemp != null)
-            plusminusTransTemp.localScale = Vector3.zero;
+        if (plusMinusTrans != null)
+            plusMinusTrans.localScale = Vector3.zero;
         ADManager.Instance.ShowInterstitialAd();
         yield return new WaitForSecondsRealtime(.5f);
         
@@ -716,14 +716,14 @@ public class UIGameManager : MonoBehaviour
         rankImageTrans.DOScale(1f, 0.3f).SetUpdate(true).SetDelay(0.1f);
 
         // Without a plus or minus badge, the sequence ends after the rank image appears.
-        if (plusminusTransTemp == null)
+        if (plusMinusTrans == null)
         {            
             yield break;
         }
 
         yield return new WaitForSecondsRealtime(.6f);
-        plusminusTransTemp.localScale = Vector3.one * 2;
-        plusminusTransTemp.DOScale(1f, 0.3f).SetUpdate(true).SetDelay(0.1f);
+        plusMinusTrans.localScale = Vector3.one * 2;
+        plusMinusTrans.DOScale(1f, 0.3f).SetUpdate(true).SetDelay(0.1f);
     }
 
     private void NextButtonCheck()

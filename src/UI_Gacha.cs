@@ -102,17 +102,13 @@ public class UI_Gacha : MonoBehaviour
         // replaced.
         EWeapon randomWeaponValue = EWeapon.END;
         if(randomValue <= 60) {
-            int randomValue2 = Random.Range(0, normalList.Count);
-            randomWeaponValue = normalList[randomValue2];
+            randomWeaponValue = normalList[Random.Range(0, normalList.Count)];
         }else if(randomValue <= 85) {
-            int randomValue2 = Random.Range(0, silverList.Count);
-            randomWeaponValue = silverList[randomValue2];
+            randomWeaponValue = silverList[Random.Range(0, silverList.Count)];
         }else if(randomValue <= 95) {
-            int randomValue2 = Random.Range(0, goldList.Count);
-            randomWeaponValue = goldList[randomValue2];
+            randomWeaponValue = goldList[Random.Range(0, goldList.Count)];
         }else {
-            int randomValue2 = Random.Range(0, legendaryList.Count);
-            randomWeaponValue = legendaryList[randomValue2];
+            randomWeaponValue = legendaryList[Random.Range(0, legendaryList.Count)];
         }
 
         WeaponData randomWeapon = PlayerInfo.Instance.GetWeaponData(randomWeaponValue);

@@ -53,25 +53,25 @@ public class UI_TraningRedzone : MonoBehaviour
     }
 
     /// <summary>
-    /// Four chained tweens of realInterval each: up to a, down to b, back to a, out to c, then
-    /// hidden.
+    /// Four chained tweens of realInterval each: up to strong, down to faint, back to strong, out
+    /// to clear, then hidden.
     /// </summary>
     void Blink(Image img)
     {
         img.gameObject.SetActive(true);
         // A blink still running on this side is stopped, so it cannot hide the new one.
         img.DOKill();
-        var a = new Color(1, 0, 0, 0.235f);
-        var b = new Color(1, 0, 0, 0.117f);
-        var c = new Color(1, 0, 0, 0);
+        var strong = new Color(1, 0, 0, 0.235f);
+        var faint = new Color(1, 0, 0, 0.117f);
+        var clear = new Color(1, 0, 0, 0);
         // Start transparent so each blink fades in, whatever colour an earlier one left.
-        img.color = new Color(1, 0, 0, 0);
+        img.color = clear;
         // songBeatInterval 2 gives 1 / 2 / 4 = 0.125 s per tween, 0.5 s per blink.
         float realInterval = 1 / BeatBarManager.Instance.songBeatInterval / 4;
-        img.DOColor(a, realInterval).OnComplete(() => {
-            img.DOColor(b, realInterval).OnComplete(() => {
-                img.DOColor(a, realInterval).OnComplete(() => {
-                    img.DOColor(c, realInterval).OnComplete(() => {
+        img.DOColor(strong, realInterval).OnComplete(() => {
+            img.DOColor(faint, realInterval).OnComplete(() => {
+                img.DOColor(strong, realInterval).OnComplete(() => {
+                    img.DOColor(clear, realInterval).OnComplete(() => {
                         img.gameObject.SetActive(false);
                     });
                 });
