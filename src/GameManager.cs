@@ -255,7 +255,7 @@ public class GameManager : MonoBehaviour
     {
         if (comboBlinkParticleSrc)
         {
-            GameObject go = Instantiate(comboBlinkParticleSrc) as GameObject;
+            GameObject go = Instantiate(comboBlinkParticleSrc);
             if (go)
             {
                 // The blink is always spawned at this fixed world position, whatever position the

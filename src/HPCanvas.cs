@@ -16,7 +16,7 @@ public class HPCanvas : MonoBehaviour
 
         if (topImage)
         {
-            topImage.fillAmount = (float)nowHp / (float)maxHp;
+            topImage.fillAmount = (float)nowHp / maxHp;
         }
     }
 }

@@ -415,7 +415,7 @@ public class PlayerController : MonoBehaviour
                         
         // Unlike AttackCheck, critical buff charges are neither used nor consumed here.
         float percent = myWeapon.criticalPercent;
-        if( UnityEngine.Random.Range(0.0f,100.0f) <= percent )
+        if( Random.Range(0.0f,100.0f) <= percent )
         {
             EnemyController.Instance.Hit( MYDAMAGE * 2, true );
         }

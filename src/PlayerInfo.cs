@@ -390,11 +390,6 @@ public class PlayerInfo : MonoBehaviour
 
     public bool IsEasyOpen(EEnemy enemyType)
     {
-        if ((int)enemyType == 0)
-        {
-            return true;
-        }
-
         //0스테이지(온보딩)일때는 이지 오픈
         if (enemyType == EEnemy.GOLEM)
         {
@@ -410,7 +405,7 @@ public class PlayerInfo : MonoBehaviour
 
     public bool IsPrevNormalFirstClear(EEnemy myEnemyType)
     {
-        if ((int)myEnemyType == 0)
+        if (myEnemyType == EEnemy.GOLEM)
         {
             return false;
         }

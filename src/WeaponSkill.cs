@@ -47,7 +47,7 @@ public class WeaponSkill : MonoBehaviour
     private void SkillGaugeRefresh() {
         if(UIGameManager.Instance) {
             // The fill is a 0 to 1 ratio. For example, 3 of 5 actions gives 0.6.
-            UIGameManager.Instance.skillGauge.SetFillAmount(((float)nowCount / (float)actionCount));
+            UIGameManager.Instance.skillGauge.SetFillAmount((float)nowCount / actionCount);
         }
     }
 
