@@ -242,8 +242,8 @@ public class BeatBarManager : MonoBehaviour
         // Speed in canvas units per second, so a bar crosses half the screen in one beat: a
         // 1080-wide canvas at 0.619 s per beat gives 872 units/s before the song's speed
         // multiplier.
-        float totalDuration = rootRectTransform.sizeDelta.x / 2 * (1.0f / noteBpmTimeInterval);
-        totalDuration *= songNoteSpeed;
+        float movePerSec = rootRectTransform.sizeDelta.x / 2 * (1.0f / noteBpmTimeInterval);
+        movePerSec *= songNoteSpeed;
 
         // Two bars are spawned for each beat, one from each edge, and added as a pair; the removal
         // code always takes entries 0 and 1 together and depends on this pairing.
@@ -253,7 +253,7 @@ public class BeatBarManager : MonoBehaviour
         rect.localScale = Vector3.one;
 
         BeatBar bar = barObj.GetComponent<BeatBar>();
-        bar.movePerSec = totalDuration;
+        bar.movePerSec = movePerSec;
         bar.isMoveRight = false;
 
         beatBarList.Add(bar);
@@ -264,7 +264,7 @@ public class BeatBarManager : MonoBehaviour
         rect2.localScale = Vector3.one;
 
         BeatBar bar2 = barObj2.GetComponent<BeatBar>();
-        bar2.movePerSec = totalDuration;
+        bar2.movePerSec = movePerSec;
         bar2.isMoveRight = true;
 
         beatBarList.Add(bar2);

@@ -54,7 +54,7 @@ public class CharacterWeaponSlot : MonoBehaviour {
     /// </summary>
     private void SpawnWeapon(bool isPlayer = true)
     {
-        GameObject newWeapon;
+        GameObject weaponSrc;
         EWeapon weaponType;
 
         // The player view shows the equipped weapon. The shop preview shows the one picked in the
@@ -67,11 +67,11 @@ public class CharacterWeaponSlot : MonoBehaviour {
         {
             weaponType = UI_ShopGrid.Instance.selectWeaponType;
         }
-        newWeapon = GetWeaponSrc(weaponType);
+        weaponSrc = GetWeaponSrc(weaponType);
 
-        if (newWeapon != null)
+        if (weaponSrc != null)
         {
-            spawnWeaponObj = Instantiate(newWeapon, transform);
+            spawnWeaponObj = Instantiate(weaponSrc, transform);
             // The local transform is reset so the prefab sits exactly on the slot whatever offset
             // it was saved with.
             spawnWeaponObj.transform.localPosition = Vector3.zero;
