@@ -25,7 +25,7 @@ public class AudioManager : MonoBehaviour
             // returns; the child names here must match the Find calls in Awake.
             if (sInstance == null)
             {
-                GameObject audioManagerObj     = new GameObject("_AudioMananger");
+                GameObject audioManagerObj      = new GameObject("_AudioMananger");
                 GameObject sfxSourceObject      = new GameObject("_SFXSource");
                 GameObject sfxSourceObject2     = new GameObject("_SFXSource2");
                 GameObject bgmSourceObject      = new GameObject("_BGMSource");
